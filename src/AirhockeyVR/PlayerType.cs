@@ -1,0 +1,8 @@
+namespace Ru.Mirefen.AirhockeyVR
+{
+    public enum PlayerType
+    {
+        Player1,
+        Player2
+    }
+}

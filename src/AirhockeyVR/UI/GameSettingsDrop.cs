@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ru.Mirefen.AirhockeyVR.UI
+{
+    public class GameSettingsDrop : MonoBehaviour
+    {
+    }
+}

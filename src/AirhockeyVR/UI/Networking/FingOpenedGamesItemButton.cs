@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Ru.Mirefen.AirhockeyVR.UI.Networking
+{
+    public class FingOpenedGamesItemButton : MonoBehaviour
+    {
+    }
+}

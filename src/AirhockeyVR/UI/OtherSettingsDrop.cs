@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Ru.Mirefen.AirhockeyVR.UI
+{
+    public class OtherSettingsDrop : MonoBehaviour
+	{
+	}
+}

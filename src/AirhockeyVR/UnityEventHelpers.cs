@@ -1,0 +1,10 @@
+using UnityEngine.Events;
+
+namespace Ru.Mirefen.AirhockeyVR
+{
+	public class UnityEventHelpers
+	{
+		[System.Serializable]
+		public class BoolEvent : UnityEvent<bool> { }
+	}
+}

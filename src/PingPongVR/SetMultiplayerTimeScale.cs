@@ -1,0 +1,25 @@
+using Ru.Mirefen.AirhockeyVR;
+using Ru.Mirefen.Tools;
+using UnityEngine;
+
+namespace Ru.Mirefen.PingPongVR
+{
+    public class SetMultiplayerTimeScale : MonoBehaviour
+    {
+        public float TimeScale = 0.1f;
+
+        private void Start()
+        {
+            Settings.OnGameTypeChange.AddListener(Apply);
+            Apply();
+        }
+
+        private void Apply()
+        {
+            if (Settings.IsMultiPlayer)
+            {
+                TimeScaleTool.TimeScale = TimeScale;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ru.Mirefen.SocketMessaging.Test
+{
+    public enum Command : byte
+    {
+        StartGame,
+        StopGame,
+        ControlWasher
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ru.Mirefen.VRPlatformSwitcher
+{
+    public enum VRPlatforms
+    {
+        GearVR,
+        Cardboard,
+        SyranexSDK
+    }
+}
