@@ -1,6 +1,5 @@
 using Ru.Mirefen.AirhockeyVR.Game;
 using Ru.Mirefen.AirhockeyVR.IAP;
-using Ru.Mirefen.AirhockeyVR.Parameters;
 using Ru.Mirefen.PingPongVR;
 using UnityEngine;
 
@@ -89,7 +88,7 @@ namespace Ru.Mirefen.AirhockeyVR
             if (eventData.IsUsed)
                 return;
 
-            if (gameController.CurrentStatus == GameStatus.Nope)
+            if (gameController.CurrentStatus == GameStatus.Menu)
             {
                 DialogController.ShowOculusHomeDialog();
             }

@@ -110,9 +110,9 @@ namespace Ru.Mirefen.AirhockeyVR
 
         public static BotLevelController.Level CurrentBotLevel
         {
-            // Defaults to BotLevelController.Level.Free when nothing is saved.
+            // Defaults to BotLevelController.Level.Begginer when nothing is saved.
             get
-            { return (BotLevelController.Level)PlayerPrefs.GetInt(BotLevelKey, (int)BotLevelController.Level.Free); }
+            { return (BotLevelController.Level)PlayerPrefs.GetInt(BotLevelKey, (int)BotLevelController.Level.Begginer); }
             set
             {
                 if (CurrentBotLevel != value)

@@ -37,15 +37,15 @@ namespace Ru.Mirefen.PingPongVR
       PingPongBall.Instance.History.OnPlayerReturnFail += OnReturnFail;
 
       GameControllerTool.SubscribeToGameController(
-        OnGameStart: OnGameStart,
-        OnGameFinish: OnGameFinish,
-        OnGameInterrupt: OnGameInterrupt
+        onGameStart: OnGameStart,
+        onGameFinish: OnGameFinish,
+        onGameInterrupt: OnGameInterrupt
       );
 
       GameControllerTool.SubscribeToNetworkGameController(
-        OnGameStart: OnGameStart,
-        OnGameFinish: OnGameFinish,
-        OnGameInterrupt: OnGameInterrupt
+        onGameStart: OnGameStart,
+        onGameFinish: OnGameFinish,
+        onGameInterrupt: OnGameInterrupt
       );
     }
 

@@ -1,5 +1,4 @@
 using Ru.Mirefen.AirhockeyVR;
-using Ru.Mirefen.ProjectileMotionPlugin.Abstract;
 using Ru.Mirefen.ProjectileMotionPlugin.Structs;
 using Ru.Mirefen.Utility;
 using UnityEngine;

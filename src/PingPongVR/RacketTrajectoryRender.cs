@@ -1,4 +1,5 @@
 using Ru.Mirefen.Utility;
+using TrajectoryPredictor = Ru.Mirefen.Utility.TrajectoryPredictor;
 using UnityEngine;
 
 namespace Ru.Mirefen.PingPongVR

@@ -4,7 +4,6 @@ using Ru.Mirefen.ProjectileMotionPlugin;
 using Ru.Mirefen.ProjectileMotionPlugin.Structs;
 using Ru.Mirefen.Utility.Math.Raycast;
 using UnityEngine;
-using Physics = Ru.Mirefen.Utility.Math.Physics;
 
 namespace Ru.Mirefen.PingPongVR
 {

@@ -124,9 +124,9 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
         public static PredictResult PredictWithBounce(Vector3 startPosition,
                                                             Vector3 startVelocity,
                                                             IRaycastable[] collisions,
-                                                            float time,
-                                                            float deltaTime,
-                                                            int maxBounce = int.MaxValue)
+                                                            float time = 1.0f,
+                                                            float deltaTime = 0.06666667f,
+                                                            int constBounceCount = int.MaxValue)
         {
             float leftTime = time;
             PredictResult totalPredictResult = new PredictResult();
@@ -136,7 +136,7 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
             totalPredictResult.WayPoints = singlePredictResult.WayPoints;
 
             while (singlePredictResult.EndWithCollision &&
-                   totalPredictResult.BounceCount < maxBounce)
+                   totalPredictResult.BounceCount < constBounceCount)
             {
                 leftTime -= singlePredictResult.EndTime;
                 singlePredictResult = Predict(singlePredictResult.EndPosition,
@@ -162,9 +162,9 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
         public static PredictResult PredictWithEndOnBounce(Vector3 startPosition,
                                                                 Vector3 startVelocity,
                                                                 IRaycastable[] collisions,
-                                                                float time,
-                                                                float deltaTime,
-                                                                int maxBounce = int.MaxValue)
+                                                                float time = 1.0f,
+                                                                float deltaTime = 0.06666667f,
+                                                                int constBounceCount = int.MaxValue)
         {
             var leftTime = time;
             var totalPredictResult = PredictResult.Setup(startVelocity);
@@ -174,7 +174,7 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
 
             // NOTE: Use while to apply first algo checking
             while (singlePredictResult.EndWithCollision &&
-            totalPredictResult.BounceCount < maxBounce)
+            totalPredictResult.BounceCount < constBounceCount)
             {
                 totalPredictResult.AddResult(singlePredictResult, leftTime);
                 leftTime -= singlePredictResult.EndTime;
@@ -192,9 +192,9 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
         public static PredictResult[] PredictWithEndOnBounceWithResultAsArray(Vector3 startPosition,
                                                                         Vector3 startVelocity,
                                                                         IRaycastable[] collisions,
-                                                                        float time,
-                                                                        float deltaTime,
-                                                                        int maxBounce = int.MaxValue)
+                                                                        float time = 1.0f,
+                                                                        float deltaTime = 0.06666667f,
+                                                                        int constBounceCount = int.MaxValue)
         {
             var resultList = new System.Collections.Generic.List<PredictResult>();
             var leftTime = time;
@@ -203,7 +203,7 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
 
             // NOTE: Use while to apply first algo checking
             while (singlePredictResult.EndWithCollision &&
-            bounceCount < maxBounce)
+            bounceCount < constBounceCount)
             {
                 resultList.Add(singlePredictResult);
                 bounceCount++;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Types;
 using static Ru.Mirefen.AirhockeyVR.Networking.IpExtracter;
+using Ru.Mirefen.SocketMessaging;
 
 namespace Ru.Mirefen.SocketMessagingV2
 {

@@ -3,12 +3,6 @@ using UnityEngine.Events;
 
 namespace Ru.Mirefen.AirhockeyVR.UI
 {
-    public interface IEnterState
-    {
-        UnityEvent OnEnterEvent { get; set; }
-        UnityEvent OnExitEvent { get; set; }
-    }
-
     public class IEnterStateImpl : MonoBehaviour, IEnterState
     {
         public UnityEvent OnEnter;

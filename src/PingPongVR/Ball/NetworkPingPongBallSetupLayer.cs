@@ -91,7 +91,7 @@ namespace Ru.Mirefen.PingPongVR.Ball
             //Разрешаем двигаться шарику
             ball.IsKinematic = false;
 
-            if (motionController.GameController.GameController.CurrentPlayerType == PlayerType.Player1)
+            if (motionController.GameController.GameController.CurrentPlayerType == PlayerType.Owner)
             {
                 BallEventsQueue.Instance.ProvokeEvent(BallEvent.BotServe);
             }

@@ -2,8 +2,6 @@ using DG.Tweening;
 using Ru.Mirefen.AirhockeyVR;
 using Ru.Mirefen.AirhockeyVR.Game;
 using Ru.Mirefen.PingPongVR.Ball.History;
-using Ru.Mirefen.PingPongVR.Ball.UI;
-using Ru.Mirefen.Utility.Effects;
 using UnityEngine;
 using UnityEngine.Events;
 

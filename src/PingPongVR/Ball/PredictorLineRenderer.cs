@@ -1,5 +1,4 @@
 using Ru.Mirefen.PingPongVR.Ball;
-using Ru.Mirefen.ProjectileMotionPlugin.Abstract;
 using Ru.Mirefen.ProjectileMotionPlugin.Structs;
 using Ru.Mirefen.ProjectileMotionPlugin.Utility;
 using UnityEngine;

@@ -38,15 +38,15 @@ namespace Ru.Mirefen.PingPongVR.Environment
     void Start()
     {
       GameControllerTool.SubscribeToGameController(
-        OnGameStart: OnGameStart,
-        OnGameFinish: OnGameFinish,
-        OnGameInterrupt: OnGameInterrupt
+        onGameStart: OnGameStart,
+        onGameFinish: OnGameFinish,
+        onGameInterrupt: OnGameInterrupt
       );
 
       GameControllerTool.SubscribeToNetworkGameController(
-        OnGameStart: OnGameStart,
-        OnGameFinish: OnGameFinish,
-        OnGameInterrupt: OnGameInterrupt
+        onGameStart: OnGameStart,
+        onGameFinish: OnGameFinish,
+        onGameInterrupt: OnGameInterrupt
       );
     }
 

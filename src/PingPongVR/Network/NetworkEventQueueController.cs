@@ -22,9 +22,9 @@ namespace Ru.Mirefen.PingPongVR.Network
       networkGameController = GameControllerTool.NetworkGameController;
       queue = GetComponent<BallEventsQueue>();
       GameControllerTool.SubscribeToNetworkGameController(
-        OnGameStart: OnGameStart,
-        OnGameFinish: OnGameFinish,
-        OnGameInterrupt: OnGameInterrupt
+        onGameStart: OnGameStart,
+        onGameFinish: OnGameFinish,
+        onGameInterrupt: OnGameInterrupt
       );
     }
 

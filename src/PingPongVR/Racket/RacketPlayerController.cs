@@ -1,6 +1,7 @@
 using Ru.Mirefen.AirhockeyVR;
 using Ru.Mirefen.AirhockeyVR.Networking;
 using Ru.Mirefen.PingPongVR.Ball;
+using PlayerType = Ru.Mirefen.AirhockeyVR.PlayerType;
 using UnityEngine;
 
 namespace Ru.Mirefen.PingPongVR.Racket
@@ -82,7 +83,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
 
         private void OnPlayerReturnFail()
         {
-            if (GameControllerTool.CurrentStatus.Equals(Game.GameStatus.Game) && Settings.IsMultiPlayer)
+            if (GameControllerTool.CurrentStatus.Equals(AirhockeyVR.Game.GameStatus.Game) && Settings.IsMultiPlayer)
             {
                 playerServeMaker.MakeServe();
             }

@@ -28,7 +28,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
                 var endColliderIndex = predictResult.BounceCount - 1;
                 var endCollider = (PingPongQuadRaycaster)predictResult.Collisions[endColliderIndex];
 
-                if (endCollider.Code.Equals(PingPongQuadCode.BotWall))
+                if (endCollider.Code.Equals(PingPongQuadRaycaster.RaycasterCode.BotWall))
                 {
                     targetHighlighter.Open(predictResult.EndPosition, 0.5f);
                     Debug.Log(predictResult.EndTime);

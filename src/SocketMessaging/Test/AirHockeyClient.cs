@@ -1,4 +1,4 @@
-using Ru.Mirefen.AirhockeyVR.Networking.Server;
+using static Ru.Mirefen.AirhockeyVR.Networking.Server;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -1,5 +1,5 @@
 using System;
-using Ru.Mirefen.AirhockeyVR.Networking.Server;
+using static Ru.Mirefen.AirhockeyVR.Networking.Server;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

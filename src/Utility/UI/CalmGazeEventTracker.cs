@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using System;
-using OVRTouchpadSimpleHelper = OVRTouchpadSimpleHelper;
 using GraphicRaycaster = UnityEngine.UI.GraphicRaycaster;
 using Ru.Mirefen.AirhockeyVR;
 

@@ -27,7 +27,7 @@ namespace Ru.Mirefen.AirhockeyVR.UI.Networking
         private void Awake()
         {
             GameControllerTool.SubscribeToNetworkGameController(null, null, null, null,
-                onFinish: OnGameFinish);
+                onGameFinish: OnGameFinish);
 
             RandomNetworkGameDialog.OnTickCountEndCallback += () =>
             {
@@ -138,7 +138,7 @@ namespace Ru.Mirefen.AirhockeyVR.UI.Networking
                 networkGameController.PauseGame();
                 DialogController.ShowEndNetworkGameDialog();
             }
-            else if (networkGameController.CurrentStatus == GameStatus.Neutral)
+            else if (networkGameController.CurrentStatus == GameStatus.Menu)
             {
                 if (RandomNetworkGameDialog.Visibility)
                 {
