@@ -1,0 +1,339 @@
+// The example host: plays the engine's and the headset's part for the scripts. It builds a scene in
+// code, loads it, then runs commands (see README) and frames, printing what a player would see and
+// hear: log lines, UI text changes, sounds and the quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public class HostSession
+    {
+        public const float FrameTime = 1f / 60f;
+
+        private readonly Action<string> output;
+        private readonly bool fast;
+        private readonly List<GameObject> hovered = new List<GameObject>();
+
+        public bool QuitRequested { get; private set; }
+
+        /// <summary>Builds and loads the scene: a new play session, as the engine starts one (the scripts' static state starts afresh).</summary>
+        public HostSession(string scene, Action<string> output, bool fast = true, string prefsPath = null)
+        {
+            this.output = output;
+            this.fast = fast;
+            ResetScriptStatics();
+            Engine.Reset();
+            PlayerPrefs.FilePath = prefsPath;
+            Debug.Handler = (type, message) => output(type == LogType.Log ? message : type + ": " + message);
+            Text.TextChanged += OnTextChanged;
+            AudioSource.Played += OnPlayed;
+            Engine.QuitRequested += OnQuit;
+            if (scene == "airhockey")
+            {
+                AirhockeyScene.Build();
+            }
+            else
+            {
+                GameScene.Build();
+            }
+            Engine.LoadScene();
+        }
+
+        /// <summary>Stops printing for this session, so that the next one starts clean.</summary>
+        public void Close()
+        {
+            Text.TextChanged -= OnTextChanged;
+            AudioSource.Played -= OnPlayed;
+            Engine.QuitRequested -= OnQuit;
+        }
+
+        private void OnTextChanged(Text text)
+        {
+            if (text.gameObject.activeInHierarchy)
+            {
+                output("text " + PathOf(text.gameObject) + ": " + text.text);
+            }
+        }
+
+        private void OnPlayed(AudioSource source, AudioClip clip)
+        {
+            output("sound " + (clip != null ? clip.name : "none") + " on " + source.name + (source.mute ? " (muted)" : ""));
+        }
+
+        private void OnQuit()
+        {
+            QuitRequested = true;
+            output("quit");
+        }
+
+        public static string PathOf(GameObject o)
+        {
+            return o.transform.parent == null ? o.name : PathOf(o.transform.parent.gameObject) + "/" + o.name;
+        }
+
+        /// <summary>Finds an object by name or path, active or not (the scene's own names are unique).</summary>
+        public static GameObject Named(string name)
+        {
+            return GameObject.Find(name) ?? Engine.GameObjects.FirstOrDefault(o => o.name == name || PathOf(o).EndsWith("/" + name));
+        }
+
+        public void Frames(int count)
+        {
+            for (var i = 0; i < count && !QuitRequested; i++)
+            {
+                var started = DateTime.UtcNow;
+                Engine.Step(FrameTime);
+                if (!fast)
+                {
+                    var left = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - started);
+                    if (left > TimeSpan.Zero)
+                    {
+                        Thread.Sleep(left);
+                    }
+                }
+            }
+        }
+
+        public void Wait(float seconds)
+        {
+            Frames((int)Math.Round(seconds / FrameTime));
+        }
+
+        /// <summary>Runs every line of a script; stops at quit.</summary>
+        public void RunScript(string script)
+        {
+            foreach (var line in script.Split('\n'))
+            {
+                if (QuitRequested)
+                {
+                    return;
+                }
+                Run(line);
+            }
+        }
+
+        public void Run(string line)
+        {
+            var hash = line.IndexOf('#');
+            var words = (hash >= 0 ? line.Substring(0, hash) : line).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return;
+            }
+            try
+            {
+                Execute(words[0], words.Skip(1).ToArray());
+            }
+            catch (Exception e) when (!(e is TargetInvocationException))
+            {
+                output("! " + line.Trim() + ": " + e.Message);
+            }
+        }
+
+        private void Execute(string command, string[] args)
+        {
+            switch (command)
+            {
+                case "wait":
+                    Wait(Number(args[0]));
+                    break;
+                case "click":
+                    foreach (var handler in Find(args[0]).GetComponents<IPointerClickHandler>())
+                    {
+                        handler.OnPointerClick(new PointerEventData());
+                    }
+                    break;
+                case "enter":
+                    Enter(Find(args[0]));
+                    break;
+                case "exit":
+                    Exit();
+                    break;
+                case "look":
+                    var head = GameScene.Head();
+                    head.rotation = Quaternion.LookRotation(new Vector3(Number(args[0]), Number(args[1]), Number(args[2])) - head.position);
+                    break;
+                case "tap":
+                    Touch(OVRTouchpad.TouchEvent.SingleTap);
+                    break;
+                case "swipe":
+                    Touch((OVRTouchpad.TouchEvent)Enum.Parse(typeof(OVRTouchpad.TouchEvent), args[0], true));
+                    break;
+                case "back":
+                    Press(KeyCode.Escape);
+                    break;
+                case "key":
+                    Press((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
+                    break;
+                case "submit":
+                    Input.PressButton(LookInputModule.singleton.submitButtonName);
+                    Frames(1);
+                    break;
+                case "hit":
+                    Hit(Find(args[0]), args.Length > 1 ? Find(args[1]) : Find("Ball"));
+                    break;
+                case "call":
+                    Call(Find(args[0]), args[1], args.Skip(2).ToArray());
+                    break;
+                case "focus":
+                    Engine.Broadcast("OnApplicationFocus", bool.Parse(args[0]));
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                case "show":
+                    Show(Find(args[0]));
+                    break;
+                default:
+                    throw new ArgumentException("unknown command");
+            }
+        }
+
+        private static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        private static GameObject Find(string name)
+        {
+            var found = Named(name);
+            if (found == null)
+            {
+                throw new ArgumentException("no object " + name);
+            }
+            return found;
+        }
+
+        private void Touch(OVRTouchpad.TouchEvent touch)
+        {
+            OVRTouchpad.Feed(touch);
+            Frames(1);
+        }
+
+        private void Press(KeyCode key)
+        {
+            Input.Press(key);
+            Frames(1);
+        }
+
+        /// <summary>The gaze pointer moves onto the object: it leaves what it no longer covers and enters the object and its parents, as the event system does.</summary>
+        private void Enter(GameObject target)
+        {
+            var chain = new List<GameObject>();
+            for (var t = target.transform; t != null; t = t.parent)
+            {
+                chain.Add(t.gameObject);
+            }
+            foreach (var left in hovered.Where(o => !chain.Contains(o)).ToList())
+            {
+                SendExit(left);
+            }
+            foreach (var entered in Enumerable.Reverse(chain).Where(o => !hovered.Contains(o)).ToList())
+            {
+                hovered.Add(entered);
+                foreach (var handler in entered.GetComponents<IPointerEnterHandler>())
+                {
+                    handler.OnPointerEnter(new PointerEventData());
+                }
+            }
+        }
+
+        /// <summary>The gaze pointer leaves the object and everything it was over.</summary>
+        private void Exit()
+        {
+            foreach (var left in Enumerable.Reverse(hovered).ToList())
+            {
+                SendExit(left);
+            }
+        }
+
+        private void SendExit(GameObject left)
+        {
+            hovered.Remove(left);
+            if (left == null)
+            {
+                return;
+            }
+            foreach (var handler in left.GetComponents<IPointerExitHandler>())
+            {
+                handler.OnPointerExit(new PointerEventData());
+            }
+        }
+
+        /// <summary>A physics contact as the engine reports it: a trigger contact if either collider is a trigger, else a collision, to both objects.</summary>
+        private static void Hit(GameObject target, GameObject other)
+        {
+            var colliders = new[] { target.GetComponent<Collider>(), other.GetComponent<Collider>() };
+            if (colliders.Any(c => c != null && c.isTrigger))
+            {
+                SendTo(target, "OnTriggerEnter", colliders[1]);
+                SendTo(other, "OnTriggerEnter", colliders[0]);
+                return;
+            }
+            SendTo(target, "OnCollisionEnter", new Collision(other));
+            SendTo(other, "OnCollisionEnter", new Collision(target));
+            SendTo(target, "OnCollisionExit", new Collision(other));
+            SendTo(other, "OnCollisionExit", new Collision(target));
+        }
+
+        private static void SendTo(GameObject target, string message, object value)
+        {
+            foreach (var behaviour in target.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
+            {
+                Messages.Send(behaviour, message, value);
+            }
+        }
+
+        private static void Call(GameObject target, string componentMethod, string[] args)
+        {
+            var parts = componentMethod.Split('.');
+            var component = target.GetComponents<Component>().First(c => c.GetType().Name == parts[0]);
+            var method = component.GetType().GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+            var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+                ? Enum.Parse(p.ParameterType, args[i], true)
+                : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            method.Invoke(component, values);
+        }
+
+        private void Show(GameObject target)
+        {
+            output("show " + PathOf(target) + ": " + (target.activeInHierarchy ? "active" : "inactive") + " at " + target.transform.position);
+            foreach (var text in target.GetComponentsInChildren<Text>(true))
+            {
+                output("  text " + PathOf(text.gameObject) + ": " + text.text);
+            }
+        }
+
+        /// <summary>
+        /// The engine starts each play session in a fresh script domain: every static field of the
+        /// scripts takes its initial value again.
+        /// </summary>
+        private static void ResetScriptStatics()
+        {
+            foreach (var type in typeof(Ru.Mirefen.AirhockeyVR.GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsDefined(typeof(CompilerGeneratedAttribute), false)))
+            {
+                var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
+                if (fields.Count == 0)
+                {
+                    continue;
+                }
+                fields.ForEach(f => f.SetValue(null, null));
+                if (type.TypeInitializer != null)
+                {
+                    type.TypeInitializer.Invoke(null, null);
+                }
+            }
+        }
+    }
+}

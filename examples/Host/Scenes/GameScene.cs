@@ -1,0 +1,102 @@
+// The table tennis scene ("game"), built in code as the scene file would hold it. This part holds
+// the systems every other part leans on; the play world, the interface, the LAN layer and the
+// surroundings are built by the other GameScene files, in that order.
+using AdvancedUI.Localization;
+using Ru.Mirefen.AirhockeyVR;
+using Ru.Mirefen.AirhockeyVR.Analitics;
+using Ru.Mirefen.AirhockeyVR.Analitics.Utility;
+using Ru.Mirefen.AirhockeyVR.Networking;
+using Ru.Mirefen.AirhockeyVR.Networking.GameController;
+using Ru.Mirefen.PingPongVR;
+using UnityEngine;
+using static Host.SceneKit;
+
+namespace Host
+{
+    public static partial class GameScene
+    {
+        /// <summary>Where the player's head is: the table's player end is at -z, the bot's at +z.</summary>
+        public static readonly Vector3 HeadPosition = new Vector3(0f, 1.4f, -2.2f);
+
+        private static Transform head;
+        private static GameObject canvas;
+        private static Localizator localizator;
+        private static GameController gameController;
+        private static NetworkGameControllerBehaviour networkGameController;
+        private static SoundController soundController;
+        private static OVRTouchpadSimpleHelper touchpad;
+
+        /// <summary>The head the gaze follows (the rig's centre eye).</summary>
+        public static Transform Head()
+        {
+            return head;
+        }
+
+        public static void Build()
+        {
+            Systems();
+            PlayWorld();
+            Interface();
+            Network();
+            Surroundings();
+        }
+
+        static partial void PlayWorld();
+
+        static partial void Interface();
+
+        static partial void Network();
+
+        static partial void Surroundings();
+
+        private static void Systems()
+        {
+            var systems = Obj("Systems");
+            localizator = systems.Add<Localizator>(l =>
+            {
+                l.XmlTextAsset = Resources.Load<TextAsset>("Localization");
+                l.DefaultLanguage = "english";
+            });
+            systems.Add<LocalizatorBridge>(b => b.Localizator = localizator);
+
+            var statistics = Obj("Statistics");
+            var sessionWatcher = statistics.Add<SessionWatcher>();
+            var fpsCounter = statistics.Add<FpsCounter>();
+            statistics.Add<GameWatcher>(w =>
+            {
+                w.SessionWatcher = sessionWatcher;
+                w.FpsCounter = fpsCounter;
+            });
+            statistics.Add<ChangeSettingsWatcher>();
+
+            soundController = Obj("SoundController").Add<SoundController>();
+
+            gameController = Obj("GameController").Add<GameController>();
+
+            var network = Obj("NetworkGameController");
+            var motionController = network.Add<NetworkMotionController>();
+            networkGameController = network.Add<NetworkGameControllerBehaviour>(n =>
+            {
+                n.MotionController = motionController;
+                n.SoundController = soundController;
+            });
+            motionController.GameController = networkGameController;
+
+            touchpad = Obj("Touchpad").Add<OVRTouchpadSimpleHelper>();
+            Obj("EventSystem").Add<LookInputModule>();
+
+            var rig = Obj("CameraRig");
+            var trackingSpace = Obj("TrackingSpace", rig);
+            var eye = Obj("CenterEyeAnchor", trackingSpace, HeadPosition);
+            eye.tag = "MainCamera";
+            eye.Add<Camera>();
+            var gaze = eye.Add<GazeTransformHolder>(g => g.GazeTransform = eye.transform);
+            eye.Add<PingPongCamera>(c => c.GazeTransformHolder = gaze);
+            eye.Add<Ru.Mirefen.Utility.UI.GazeAnalyzer>(a => a.GazeTransformHolder = gaze);
+            head = eye.transform;
+
+            canvas = UI("Canvas", null);
+            canvas.transform.position = new Vector3(0f, 1.5f, 1f);
+        }
+    }
+}
