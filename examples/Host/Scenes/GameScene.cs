@@ -97,6 +97,19 @@ namespace Host
 
             canvas = UI("Canvas", null);
             canvas.transform.position = new Vector3(0f, 1.5f, 1f);
+
+            var score = UI("Score", canvas);
+            gameController.FirstPlayerText = Label("PlayerScore", score);
+            gameController.SecondPlayerText = Label("BotScore", score);
+            networkGameController.MyCounter = gameController.FirstPlayerText;
+            networkGameController.RivalCounter = gameController.SecondPlayerText;
+
+            var messageText = Label("Messages", canvas);
+            messageText.gameObject.Add<MessagesController>(m =>
+            {
+                m.Text = messageText;
+                m.LocalizedText = messageText.gameObject.Add<LocalizedText>();
+            });
         }
     }
 }
