@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -316,22 +317,30 @@ namespace Host
         }
 
         /// <summary>
-        /// The engine starts each play session in a fresh script domain: every static field of the
-        /// scripts takes its initial value again.
+        /// The engine starts each play session in a fresh script domain, so the scripts' static
+        /// state starts afresh: singletons are unset, static events have no listeners and static
+        /// callbacks do nothing. Other static values (constants worked out once) keep theirs.
         /// </summary>
         private static void ResetScriptStatics()
         {
             foreach (var type in typeof(Ru.Mirefen.AirhockeyVR.GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsDefined(typeof(CompilerGeneratedAttribute), false)))
             {
-                var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
-                if (fields.Count == 0)
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
                 {
-                    continue;
-                }
-                fields.ForEach(f => f.SetValue(null, null));
-                if (type.TypeInitializer != null)
-                {
-                    type.TypeInitializer.Invoke(null, null);
+                    var fieldType = field.FieldType;
+                    if (typeof(Object).IsAssignableFrom(fieldType) || fieldType == type)
+                    {
+                        field.SetValue(null, null);
+                    }
+                    else if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(fieldType))
+                    {
+                        field.SetValue(null, Activator.CreateInstance(fieldType));
+                    }
+                    else if (typeof(Delegate).IsAssignableFrom(fieldType))
+                    {
+                        var parameters = fieldType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+                        field.SetValue(null, Expression.Lambda(fieldType, Expression.Empty(), parameters).Compile());
+                    }
                 }
             }
         }

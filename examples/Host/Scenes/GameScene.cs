@@ -8,7 +8,10 @@ using Ru.Mirefen.AirhockeyVR.Analitics.Utility;
 using Ru.Mirefen.AirhockeyVR.Networking;
 using Ru.Mirefen.AirhockeyVR.Networking.GameController;
 using Ru.Mirefen.PingPongVR;
+using Ru.Mirefen.PingPongVR.UI;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using static Host.SceneKit;
 
 namespace Host
@@ -25,6 +28,9 @@ namespace Host
         private static NetworkGameControllerBehaviour networkGameController;
         private static SoundController soundController;
         private static OVRTouchpadSimpleHelper touchpad;
+        private static Menu menu;
+        private static MenuDialog dialog;
+        private static GameObject menuButtons;
 
         /// <summary>The head the gaze follows (the rig's centre eye).</summary>
         public static Transform Head()
@@ -110,6 +116,41 @@ namespace Host
                 m.Text = messageText;
                 m.LocalizedText = messageText.gameObject.Add<LocalizedText>();
             });
+
+            Menus();
+        }
+
+        /// <summary>The main menu's holder with New Game, and the one dialog the menus share.</summary>
+        private static void Menus()
+        {
+            var menuObject = Obj("Menu");
+            var dialogController = menuObject.Add<MenuDialogController>();
+            menu = menuObject.Add<Menu>(m => m.DialogController = dialogController);
+
+            var dialogObject = UI("Dialog", canvas);
+            var back = UI("BackImage", canvas);
+            back.Add<Image>();
+            var dialogText = Label("Message", dialogObject);
+            dialog = dialogObject.Add<MenuDialog>(d =>
+            {
+                d.MessageLocalizedText = dialogText.gameObject.Add<LocalizedText>();
+                d.BackImage = back.Add<UIBackImage>();
+            });
+            dialog.YesButton = Button("YesButton", dialogObject, "Yes", dialog.ProvokeYesClickEvent);
+            dialog.NoButton = Button("NoButton", dialogObject, "No", dialog.ProvokeNoClickEvent);
+            dialogController.Dialog = dialog;
+            menu.MenuDialog = dialog;
+            Wire(dialog.OnYesClick, new UnityAction<MenuDialog>(menu.OnYesClick));
+            Wire(dialog.OnNoClick, new UnityAction<MenuDialog>(menu.OnNoClick));
+            Wire(dialog.OnCancel, new UnityAction<MenuDialog>(menu.OnCancel));
+
+            menuButtons = UI("MenuButtons", canvas);
+            var holder = menuButtons.Add<MenuButtonsHolder>();
+            Wire(dialog.OnVisibilityChange, new UnityAction<bool>(holder.OnDialogVisiblityChange));
+            Button("NewGameButton", menuButtons, "New Game", menu.ClickOnNewGameButton);
+
+            Wire(touchpad.OnBackButton, new UnityAction<OVRTouchpadSimpleHelper.BackButtonEventData>(dialog.OnBackButton));
+            Wire(touchpad.OnBackButton, new UnityAction<OVRTouchpadSimpleHelper.BackButtonEventData>(menu.OnBackButtonTap));
         }
     }
 }
