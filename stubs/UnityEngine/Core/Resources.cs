@@ -71,9 +71,10 @@ namespace UnityEngine
             return (T)FromJson(json, typeof(T));
         }
 
+        /// <summary>Like the engine's parser, reading stops at a NUL, as a string read from a fixed-size network buffer ends.</summary>
         public static object FromJson(string json, Type type)
         {
-            return JsonSerializer.Deserialize(json, type, options);
+            return JsonSerializer.Deserialize(json.TrimEnd('\0'), type, options);
         }
     }
 }
