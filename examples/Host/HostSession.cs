@@ -150,6 +150,12 @@ namespace Host
                     Wait(Number(args[0]));
                     break;
                 case "click":
+                    if (Named(args[0]) == null && Labelled(args[0]) == null)
+                    {
+                        GUI.Press(args[0]);
+                        Frames(1);
+                        break;
+                    }
                     foreach (var handler in Find(args[0]).GetComponents<IPointerClickHandler>())
                     {
                         handler.OnPointerClick(new PointerEventData());
@@ -208,12 +214,20 @@ namespace Host
 
         private static GameObject Find(string name)
         {
-            var found = Named(name);
+            var found = Named(name) ?? Labelled(name);
             if (found == null)
             {
                 throw new ArgumentException("no object " + name);
             }
             return found;
+        }
+
+        /// <summary>An active button found by its caption, as a player picks a listed device by its name.</summary>
+        private static GameObject Labelled(string caption)
+        {
+            var label = Engine.GameObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Text>())
+                .FirstOrDefault(t => t != null && t.text == caption && t.GetComponentInParent<Button>() != null);
+            return label != null ? label.GetComponentInParent<Button>().gameObject : null;
         }
 
         private void Touch(OVRTouchpad.TouchEvent touch)
@@ -282,10 +296,45 @@ namespace Host
                 SendTo(other, "OnTriggerEnter", colliders[0]);
                 return;
             }
+            Bounce(other.GetComponent<Rigidbody>(), colliders[0] as BoxCollider);
             SendTo(target, "OnCollisionEnter", new Collision(other));
             SendTo(other, "OnCollisionEnter", new Collision(target));
             SendTo(target, "OnCollisionExit", new Collision(other));
             SendTo(other, "OnCollisionExit", new Collision(target));
+        }
+
+        /// <summary>
+        /// The engine's response to a solid contact, done before the scripts hear of it: a body meeting a box face
+        /// leaves it mirrored, in its velocity and, if it went into or through the face, in its position (a fully
+        /// bouncy contact, as the scripts' own predictions assume).
+        /// </summary>
+        private static void Bounce(Rigidbody body, BoxCollider box)
+        {
+            if (body == null || box == null || body.isKinematic)
+            {
+                return;
+            }
+            var t = box.transform;
+            var local = t.InverseTransformPoint(body.position) - box.center;
+            var velocity = t.InverseTransformDirection(body.velocity);
+            var c = new[] { local.x, local.y, local.z };
+            var half = new[] { box.size.x / 2f, box.size.y / 2f, box.size.z / 2f };
+            var scale = new[] { Math.Abs(t.lossyScale.x), Math.Abs(t.lossyScale.y), Math.Abs(t.lossyScale.z) };
+            // The face met is on the axis where the body is farthest outside the box (or least inside it).
+            var axis = Enumerable.Range(0, 3).OrderByDescending(a => (Math.Abs(c[a]) - half[a]) * scale[a]).First();
+            var v = new[] { velocity.x, velocity.y, velocity.z }[axis];
+            if (v == 0f)
+            {
+                return;
+            }
+            var side = -Math.Sign(v);
+            var direction = new Vector3(axis == 0 ? 1f : 0f, axis == 1 ? 1f : 0f, axis == 2 ? 1f : 0f);
+            var across = Enumerable.Range(0, 3).All(a => a == axis || Math.Abs(c[a]) <= half[a]);
+            if (across && side * c[axis] < half[axis])
+            {
+                body.position = t.TransformPoint(box.center + local + direction * (2f * (side * half[axis] - c[axis])));
+            }
+            body.velocity = Vector3.Reflect(body.velocity, t.TransformDirection(direction).normalized);
         }
 
         private static void SendTo(GameObject target, string message, object value)
@@ -303,8 +352,16 @@ namespace Host
             var method = component.GetType().GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
             var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
                 ? Enum.Parse(p.ParameterType, args[i], true)
+                : p.ParameterType == typeof(Vector2) || p.ParameterType == typeof(Vector3) ? Vector(args[i])
                 : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             method.Invoke(component, values);
+        }
+
+        /// <summary>A vector argument, written "x,y" (a Vector2) or "x,y,z" (a Vector3).</summary>
+        private static object Vector(string text)
+        {
+            var n = text.Split(',').Select(Number).ToArray();
+            return n.Length == 2 ? (object)new Vector2(n[0], n[1]) : new Vector3(n[0], n[1], n[2]);
         }
 
         private void Show(GameObject target)
@@ -314,6 +371,10 @@ namespace Host
             {
                 output("  text " + PathOf(text.gameObject) + ": " + text.text);
             }
+            foreach (var image in target.GetComponentsInChildren<Image>().Where(i => i.sprite != null))
+            {
+                output("  image " + PathOf(image.gameObject) + ": " + image.sprite.name);
+            }
         }
 
         /// <summary>
@@ -321,6 +382,8 @@ namespace Host
         /// state starts afresh: singletons are unset, static events have no listeners and static
         /// callbacks do nothing. Other static values (constants worked out once) keep theirs.
         /// </summary>
+        private static readonly Dictionary<FieldInfo, object> initialValues = new Dictionary<FieldInfo, object>();
+
         private static void ResetScriptStatics()
         {
             foreach (var type in typeof(Ru.Mirefen.AirhockeyVR.GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsDefined(typeof(CompilerGeneratedAttribute), false)))
@@ -328,9 +391,20 @@ namespace Host
                 foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
                 {
                     var fieldType = field.FieldType;
-                    if (typeof(Object).IsAssignableFrom(fieldType) || fieldType == type)
+                    if (typeof(Object).IsAssignableFrom(fieldType))
                     {
                         field.SetValue(null, null);
+                    }
+                    else if (fieldType == type)
+                    {
+                        // A lazy singleton starts unset and a preset instance (ProcessResult.NonFailed) as set: the value the
+                        // first session found, before any script ran.
+                        object initial;
+                        if (!initialValues.TryGetValue(field, out initial))
+                        {
+                            initialValues[field] = initial = field.GetValue(null);
+                        }
+                        field.SetValue(null, initial);
                     }
                     else if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(fieldType))
                     {

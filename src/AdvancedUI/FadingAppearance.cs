@@ -34,6 +34,7 @@ namespace AdvancedUI
             base.Disappearance();
             Debug.Log("Disappearance");
             fadingType = FadingType.Disappearance;
+            gameObject.SetActive(true);
         }
 
         private List<CanvasRenderer> canvases;

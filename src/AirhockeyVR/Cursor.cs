@@ -62,7 +62,7 @@ namespace Ru.Mirefen.AirhockeyVR
         private void Start()
         {
             Bar.fillAmount = 0;
-            gameObject.SetActive(false);
+            Visibility = false;
 
             floatTweener = ThirtyFPSFloatTweener.CreateTweener();
 
@@ -73,7 +73,7 @@ namespace Ru.Mirefen.AirhockeyVR
         {
             Bar.fillAmount = amount;
 
-            if (amount == 1)
+            if (IsFilled)
             {
                 OnFill.Invoke();
             }

@@ -20,6 +20,7 @@ namespace Ru.Mirefen.AirhockeyVR
         private float enterTime;
         private bool isEntered;
         private bool isFilling;
+        private bool submitPressed;
 
 
         public void OnPointerEnter(PointerEventData eventData)
@@ -43,6 +44,12 @@ namespace Ru.Mirefen.AirhockeyVR
 
         }
 
+        private void Update()
+        {
+            // A press is down for one frame and ticks skip frames, so it waits for the next tick.
+            submitPressed |= Input.GetButtonDown(LookInputModule.singleton.submitButtonName);
+        }
+
         private void OnUpdate(float time, float deltaTime)
         {
             if (isEntered)
@@ -58,7 +65,7 @@ namespace Ru.Mirefen.AirhockeyVR
 
             if (isEntered || isFilling)
             {
-                if (Input.GetButtonDown(LookInputModule.singleton.submitButtonName))
+                if (submitPressed)
                 {
                     // Cancelling during the wait also clears IsLookSelected; cancelling a fill
                     // only detaches and resets the cursor.
@@ -77,6 +84,7 @@ namespace Ru.Mirefen.AirhockeyVR
                     }
                 }
             }
+            submitPressed = false;
 
         }
 

@@ -18,8 +18,9 @@ namespace Ru.Mirefen.AirhockeyVR
             Settings.CurrentMultiPlayerType = Tools.ParseEnum<Settings.MultiPlayerType>(variationsContainer.CurrentVariant.MetaData);
         }
 
-        void Start()
+        protected override void Start()
         {
+            base.Start();
             Settings.OnGameTypeChange.AddListener(CheckGameType);
             CheckGameType();
         }

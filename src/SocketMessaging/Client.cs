@@ -11,6 +11,7 @@ namespace Ru.Mirefen.SocketMessaging
 {
     public class Client : BaseClient
     {
+        [UnityEngine.SerializeField]
         private string serverAddress;
 
         public bool IsWorking { get; private set; }

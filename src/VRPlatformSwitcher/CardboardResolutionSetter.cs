@@ -9,6 +9,7 @@ namespace Ru.Mirefen.VRPlatformSwitcher
 
         private void Start()
         {
+            Screen.SetResolution(Width, Height, true);
         }
     }
 }

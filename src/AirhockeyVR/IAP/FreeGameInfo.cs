@@ -123,7 +123,7 @@ namespace Ru.Mirefen.AirhockeyVR.IAP
         {
             get
             {
-                return true;
+                return Convert.ToBoolean(PlayerPrefs.GetInt(AppBuyedKey, Convert.ToInt16(false)));
             }
             set
             {

@@ -11,8 +11,8 @@ using UnityEngine;
 namespace Ru.Mirefen.PingPongVR.Camera {
     public class TargetPointRender : MonoBehaviour {
         private Transform gazeTransform;
-        private QuadRaycaster innerRaycaster;
-        private QuadRaycaster outterRaycaster;
+        [SerializeField] private QuadRaycaster innerRaycaster;
+        [SerializeField] private QuadRaycaster outterRaycaster;
 
         private Material targetImageMaterial;
 

@@ -41,6 +41,10 @@ namespace Ru.Mirefen.PingPongVR.Environment {
         }
 
         private void Move(float deltaTime) {
+            // The tick keeps calling after the component is disabled (parked), so it stays still.
+            if (!enabled) {
+                return;
+            }
             Vector3 directionToHome = destination - targetTransform.position;
             targetTransform.position += directionToHome.normalized * deltaTime * Speed;
 

@@ -23,11 +23,6 @@ namespace UnityEngine
             Handler(LogType.Log, Convert.ToString(message));
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Handler(LogType.Log, string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Handler(LogType.Warning, Convert.ToString(message));
@@ -49,10 +44,6 @@ namespace UnityEngine
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 direction, Color color = default(Color), float duration = 0f)
         {
         }
     }

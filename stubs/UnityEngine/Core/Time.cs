@@ -23,11 +23,6 @@ namespace UnityEngine
             get { return inFixedStep ? fixedTimeValue : scaledTime; }
         }
 
-        public static float fixedTime
-        {
-            get { return fixedTimeValue; }
-        }
-
         public static float unscaledDeltaTime { get; private set; }
 
         public static float unscaledTime { get; private set; }

@@ -25,11 +25,6 @@ namespace UnityEngine.Events
             persistent.Add(call);
         }
 
-        public int GetPersistentEventCount()
-        {
-            return persistent.Count;
-        }
-
         protected void Add(Delegate call)
         {
             runtime.Add(call);
@@ -42,11 +37,6 @@ namespace UnityEngine.Events
             {
                 runtime.RemoveAt(index);
             }
-        }
-
-        public void RemoveAllListeners()
-        {
-            runtime.Clear();
         }
 
         protected IEnumerable<Delegate> Calls()

@@ -48,6 +48,7 @@ namespace Ru.Mirefen.AirhockeyVR.Networking.GameController {
             MotionController.StopGame();
             OnGameFinishCallback(PlayerType.Guest);
             SendGameResult();
+            CurrentStatus = GameStatus.Menu;
         }
 
         public void PauseGame() {

@@ -38,22 +38,24 @@ namespace Ru.Mirefen.PingPongVR.Ball.History
         private void ApplyPlayerReturnFail(params BallEvent[] args)
         {
             Debug.Log("ApplyPlayerReturnFail " + FormatArgs(args, "\t"));
+            SoundController.Instance.PlayOnBotGoal();
             ApplyFail(PlayerType.Player1, OnPlayerReturnFail);
         }
 
         private void ApplyBotReturnFail(params BallEvent[] args)
         {
             Debug.Log("ApplyBotReturnFail " + FormatArgs(args, "\t"));
+            SoundController.Instance.PlayOnPlayerGoal();
             ApplyFail(PlayerType.Player2, OnBotReturnFail);
         }
 
         private void ApplyFail(PlayerType pt, Action action)
         {
-            gameController.OnGoal(pt);
-
             NetworkGameControllerBehaviour.Instance.OnGoal(pt);
 
             action();
+
+            gameController.OnGoal(pt);
         }
     }
 }

@@ -1,0 +1,137 @@
+// The game scene's LAN layer, built as the scene file holds it: the StormHockey client with the
+// device search and the lobby, the LAN menu (find players, random game) with its dialogs, the back
+// button and end-network-game dialog wiring, and the network parts of the play world (ball, rackets,
+// gameplay messages), added to the play helper's objects when they are there.
+using Ru.Mirefen.AirhockeyVR;
+using Ru.Mirefen.AirhockeyVR.Networking;
+using Ru.Mirefen.AirhockeyVR.Networking.Lobby;
+using Ru.Mirefen.AirhockeyVR.UI.Networking;
+using Ru.Mirefen.PingPongVR;
+using Ru.Mirefen.PingPongVR.Ball;
+using Ru.Mirefen.PingPongVR.Ball.EventQueue;
+using Ru.Mirefen.PingPongVR.Network;
+using AdvancedUI.Localization;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using static Host.SceneKit;
+
+namespace Host
+{
+    public static partial class GameScene
+    {
+        private static NetworkMenu networkMenu;
+
+        static partial void Network()
+        {
+            var lan = Obj("LAN");
+            // The broadcast carries this device's data as UTF-16 JSON (about 160 bytes with a short
+            // device name), read into a buffer of this size, so the default 32 bytes won't hold it.
+            var client = lan.Add<StormHockeyClientBehaviour>(c => c.BufferSize = 512);
+            var matchMaking = lan.Add<LocaleMatchMaking>(m => m.ClientBehaviour = client);
+            var lobby = lan.Add<NetworkLobbyBehaviour>(l => l.ClientBehaviour = client);
+
+            var controlButtons = HostSession.Named("ControlButtons");
+            var controls = controlButtons != null ? controlButtons.GetComponent<ControlButtons>() : null;
+            if (controls == null)
+            {
+                controls = (controlButtons ?? UI("ControlButtons", canvas)).Add<ControlButtons>();
+            }
+
+            var searchDialog = SearchDialog(matchMaking, lobby);
+            var randomDialog = RandomDialog(matchMaking, lobby);
+
+            var dialogController = menu.GetComponent<MenuDialogController>();
+            networkMenu = Obj("NetworkMenu").Add<NetworkMenu>(m =>
+            {
+                m.MenuButtons = menuButtons;
+                m.MenuDialog = dialog;
+                m.DialogController = dialogController;
+                m.SearchPlayersResponcesDialog = searchDialog;
+                m.RandomNetworkGameDialog = randomDialog;
+                m.ControlButtons = controls;
+            });
+            Button("FindPlayersButton", menuButtons, "Find players", networkMenu.ClickOnNewNetWorkGame);
+            Button("RandomGameButton", menuButtons, "Random game", networkMenu.ClickOnRandomGame);
+            Button("CancelButton", searchDialog.gameObject, "Cancel", networkMenu.ClickOnSearchPlayersResponceDialogCancel);
+
+            Wire(dialog.OnYesClick, new UnityAction<MenuDialog>(networkMenu.OnYesClick));
+            Wire(dialog.OnNoClick, new UnityAction<MenuDialog>(networkMenu.OnNoClick));
+            Wire(dialog.OnCancel, new UnityAction<MenuDialog>(networkMenu.OnCancel));
+            Wire(touchpad.OnBackButton, new UnityAction<OVRTouchpadSimpleHelper.BackButtonEventData>(networkMenu.OnBackButtonTap));
+
+            NetworkPlay(lan);
+        }
+
+        /// <summary>
+        /// The match's network parts: the gameplay message dispatcher, the ball events counted on the
+        /// owner's side only, the ball and the rackets sent and mirrored. The play world is built
+        /// first; what it already holds is left as it is.
+        /// </summary>
+        private static void NetworkPlay(GameObject lan)
+        {
+            lan.Add<NetworkGamePlayMessageDispatcher>();
+            var queue = Object.FindObjectOfType<BallEventsQueue>();
+            if (queue != null)
+            {
+                queue.gameObject.Add<NetworkEventQueueController>();
+            }
+            AddIfMissing<NetworkPingPongBall>("Ball");
+            AddIfMissing<NetworkPlayerRacket>("PlayerRacket");
+            AddIfMissing<NetworkBotRacket>("BotRacket");
+        }
+
+        private static void AddIfMissing<T>(string name) where T : Component
+        {
+            var o = HostSession.Named(name);
+            if (o != null && o.GetComponent<T>() == null)
+            {
+                o.Add<T>();
+            }
+        }
+
+        /// <summary>The list of devices found, one button each (made from the prefab), and "players not found" while it is empty.</summary>
+        private static SearchPlayersResponcesDialog SearchDialog(LocaleMatchMaking matchMaking, NetworkLobbyBehaviour lobby)
+        {
+            // The prefab is an asset, not a scene object: kept under an inactive holder, it never wakes.
+            var prefabs = Obj("NetworkPrefabs");
+            prefabs.SetActive(false);
+            var candidate = Button("CandidateButton", prefabs);
+            var mark = candidate.transform.Find("Icon").GetComponent<Image>();
+            candidate.gameObject.Add<SearchPlayersCandidateButton>(b =>
+            {
+                b.SelectedSprite = Sprite("selected");
+                b.PlaySprite = Sprite("play");
+                b.AvailableMark = mark;
+            });
+
+            var o = UI("SearchPlayersDialog", canvas);
+            o.SetActive(false);
+            var holder = UI("CandidateButtons", o);
+            var notFound = Label("PlayersNotFound", o, "Players not found");
+            return o.Add<SearchPlayersResponcesDialog>(d =>
+            {
+                d.LocaleMatchMaking = matchMaking;
+                d.NetworkLobby = lobby;
+                d.CandidateButtonsHolder = holder.GetComponent<RectTransform>();
+                d.CandidateButtonPrefab = candidate.gameObject;
+                d.PlayersNotFoundText = notFound;
+            });
+        }
+
+        /// <summary>The random game search: a 30 s count with its localized "searching" message.</summary>
+        private static RandomNetworkGameDialog RandomDialog(LocaleMatchMaking matchMaking, NetworkLobbyBehaviour lobby)
+        {
+            var o = UI("RandomGameDialog", canvas);
+            o.SetActive(false);
+            var message = Label("Message", o);
+            return o.Add<RandomNetworkGameDialog>(d =>
+            {
+                d.TickCount = 30;
+                d.LocaleMatchMaking = matchMaking;
+                d.NetworkLobby = lobby;
+                d.Message = message.gameObject.Add<LocalizedText>();
+            });
+        }
+    }
+}

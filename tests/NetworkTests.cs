@@ -1,0 +1,469 @@
+// LAN multiplayer (J21-J24): two or three host processes of the game scene, each a player on its own
+// loopback address, find each other, agree on a game and play it over the transport stand-in's UDP.
+// Each process runs paced to the wall clock (the lobby's timeouts are in real seconds) and is driven
+// command by command, so every step waits only as long as the players need. Branches that need no
+// other player run in this process.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class NetworkTests
+    {
+        private const string Addresses = "127.0.0.2,127.0.0.3,127.0.0.4";
+
+        /// <summary>The player chose the LAN game in the game settings earlier (the choice is kept in the prefs).</summary>
+        private const string LanPrefs = "game_type_key\t1\n";
+
+        [Fact]
+        public void J21_SearchDialogListsTheDevicesFoundByNameAndDropsOneThatStopsBroadcasting()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                Do((a, "click FindPlayersButton\nshow PlayersNotFound"), (b, "click FindPlayersButton"));
+                Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: active"));
+
+                Until(() => a.Saw("CandidateButton(Clone)/Text: PlayerB") && b.Saw("CandidateButton(Clone)/Text: PlayerA"), a, b);
+                Do((a, "show PlayersNotFound"));
+                Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: inactive"));
+
+                // B leaves the search: its broadcast stops, and A's list drops it after the timeout.
+                Do((b, "back\nshow SearchPlayersDialog"));
+                Assert.True(b.Saw("show Canvas/SearchPlayersDialog: inactive"));
+                Until(() => a.Shown("PlayersNotFound").Any(l => l.Contains(": active")), (a, "show PlayersNotFound"), (b, ""));
+                Do((a, "show CandidateButtons"));
+                Assert.DoesNotContain(a.Shown("CandidateButtons"), l => l.Contains("PlayerB"));
+            }
+        }
+
+        [Fact]
+        public void J22_ChoosingEachOtherStartsTheGameOnceOnBothSidesAsOwnerAndGuest()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                Search(a, b);
+                Do((a, "click PlayerB\nshow PlayerB"));
+                Assert.Equal("selected", a.Mark());
+                Until(() => b.Mark() == "play", (a, ""), (b, "show PlayerA"));
+
+                Do((b, "click PlayerA"));
+                Until(() => a.Saw("text Canvas/Messages: 0") && b.Saw("text Canvas/Messages: 0"), a, b);
+                Do((a, "show SearchPlayersDialog"), (b, "show SearchPlayersDialog"));
+
+                // A opened its lobby first, so it owns the game; each side starts exactly once.
+                Assert.Equal(1, a.Count("Start as Owner"));
+                Assert.Equal(0, a.Count("Start as Guest"));
+                Assert.Equal(1, b.Count("Start as Guest"));
+                Assert.Equal(0, b.Count("Start as Owner"));
+                foreach (var player in new[] { a, b })
+                {
+                    Assert.Equal(1, player.Count("text Canvas/Messages: 3"));
+                    Assert.True(player.Saw("show Canvas/SearchPlayersDialog: inactive"));
+                    Assert.Contains("multiplayer_games_count\t1", File.ReadAllLines(player.PrefsPath));
+                }
+            }
+        }
+
+        [Fact]
+        public void J22_ChoosingAnotherDeviceCancelsTheFirstRequest()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var c = new Player("PlayerC", "127.0.0.4"))
+            {
+                Search(a, b, c);
+                Do((a, "click PlayerB"));
+                Until(() => b.Mark() == "play", (a, ""), (b, "show PlayerA"), (c, ""));
+
+                Do((a, "click PlayerC\nshow PlayerB"));
+                Assert.Equal("none", a.Mark());
+                Do((a, "show PlayerC"));
+                Assert.Equal("selected", a.Mark());
+                Until(() => c.Mark() == "play", (a, ""), (b, ""), (c, "show PlayerA"));
+                Do((b, "show PlayerA"));
+                Assert.Equal("none", b.Mark());
+
+                // C chooses A back: A and C play; B's lobby stays as it was.
+                Do((c, "click PlayerA"));
+                Until(() => a.Saw("Start as Owner") && c.Saw("Start as Guest"), a, b, c);
+                Assert.False(b.Saw("Network Game Start"));
+            }
+        }
+
+        [Fact]
+        public void J23_RandomGameMatchesTwoPlayersSearchingAtOnce()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                // B starts searching 1.5 s after A: each requests the other every 3 s, in turn.
+                Do((a, "click RandomGameButton\nwait 1.5"), (b, "wait 1.5"));
+                Do((b, "click RandomGameButton"));
+                Assert.True(a.Saw("text Canvas/RandomGameDialog/Message: " + Localized("searching_for_game_0")));
+                Until(() => a.Saw("Network Game Start") && b.Saw("Network Game Start"), a, b);
+                Do((a, "show RandomGameDialog"), (b, "show RandomGameDialog"));
+
+                Assert.True(a.Saw("text Canvas/RandomGameDialog/Message: " + Localized("searching_for_game_3")));
+                Assert.Equal(1, a.Count("Start as Owner") + b.Count("Start as Owner"));
+                Assert.Equal(1, a.Count("Start as Guest") + b.Count("Start as Guest"));
+                Assert.True(a.Saw("show Canvas/RandomGameDialog: inactive") && b.Saw("show Canvas/RandomGameDialog: inactive"));
+            }
+        }
+
+        [Fact]
+        public void J23_RandomGameClosesWhenItsCountEndsWithNobodyThere()
+        {
+            using (var scene = new Scene(prefsPath: Prefs(LanPrefs)))
+            {
+                scene.Run("click RandomGameButton\nwait 29.5\nshow RandomGameDialog");
+                Assert.True(scene.Printed("text Canvas/RandomGameDialog/Message: " + Localized("searching_for_game_29")));
+                Assert.True(scene.Printed("show Canvas/RandomGameDialog: active"));
+
+                scene.Run("wait 1\nshow RandomGameDialog\nshow FindPlayersButton");
+                Assert.True(scene.Printed("show Canvas/RandomGameDialog: inactive"));
+                Assert.True(scene.Printed("show Canvas/MenuButtons/FindPlayersButton: active"));
+                Assert.False(scene.Printed("Network Game Start"));
+            }
+        }
+
+        [Theory]
+        [InlineData("multiplayer_games_count\t4\n", true)]
+        [InlineData("multiplayer_games_count\t5\n", false)]
+        public void J23_RandomGamePastTheFreeMultiplayerGamesOpensTheBuyOffer(string count, bool opens)
+        {
+            using (var scene = new Scene(prefsPath: Prefs(LanPrefs + count)))
+            {
+                scene.Run("click RandomGameButton\nshow RandomGameDialog\nshow Dialog");
+                Assert.Equal(opens, scene.Printed("show Canvas/RandomGameDialog: active"));
+                Assert.Equal(!opens, scene.Printed("text Canvas/Dialog/Message: " + Localized("buy_app_offering_message")));
+            }
+        }
+
+        [Fact]
+        public void J24_TheBallOwnersServeBallAndRacketReachTheOtherSideMirroredAndPointsShowOnBoth()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                Match(a, b);
+
+                // A owns the ball and serves first: B has heard the serve start and mirrors A's ball and racket.
+                Do((a, "show Ball\nshow PlayerRacket"), (b, "show Ball\nshow BotRacket"));
+                AssertMirrored(a.Position("Ball"), b.Position("Ball"));
+                AssertMirrored(a.Position("PlayerRacket"), b.Position("BotRacket"));
+                Until(() => b.Saw("On Opponent Stop Serve message dispatched"), a, b);
+
+                // The ball events count on A's side: B misses one return, then A misses one.
+                Do((a, BotMisses + PlayerMisses));
+                Until(() => b.Saw("On I need serve message dispatched") && b.Saw("text Canvas/Score/BotScore: 1"), a, b);
+                foreach (var player in new[] { a, b })
+                {
+                    Assert.True(player.Saw("text Canvas/Score/PlayerScore: 1"));
+                    Assert.True(player.Saw("text Canvas/Score/BotScore: 1"));
+                }
+                Assert.True(a.Saw("sound player_goal") && a.Saw("sound bot_goal"));
+            }
+        }
+
+        [Fact]
+        public void J24_TheFirstToElevenWinsOnBothSides()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                Match(a, b);
+                Do((a, BotMisses + BotMisses + string.Concat(Enumerable.Repeat(PlayerMisses, 11))));
+                Until(() => b.Saw("text Canvas/Score/PlayerScore: 11"), a, b);
+
+                Assert.True(a.Saw("text Canvas/Score/PlayerScore: 2") && a.Saw("text Canvas/Score/BotScore: 11"));
+                Assert.True(b.Saw("text Canvas/Score/PlayerScore: 11") && b.Saw("text Canvas/Score/BotScore: 2"));
+                Assert.True(a.Saw("text Canvas/Messages: " + Localized("you_are_lose")));
+                Assert.True(b.Saw("text Canvas/Messages: " + Localized("you_are_win")));
+
+                // The match ends on both sides, back at the menu, without a disconnect message.
+                Until(() => a.Saw("show Canvas/MenuButtons/FindPlayersButton: active") && b.Saw("show Canvas/MenuButtons/FindPlayersButton: active"), (a, "show FindPlayersButton"), (b, "show FindPlayersButton"));
+                Assert.False(a.Saw(Localized("disconnect_with_player")) || b.Saw(Localized("disconnect_with_player")));
+            }
+        }
+
+        [Fact]
+        public void J24_BackOpensTheEndNetworkGameDialogNoResumesYesStops()
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                Match(a, b);
+                Do((a, "back\nshow Dialog"));
+                Assert.True(a.Saw("text Canvas/Dialog/Message: " + Localized("end_network_game")));
+                Assert.StartsWith("show Canvas/Dialog: active", a.Shown("Dialog")[0]);
+
+                // No resumes the game: back opens the dialog again.
+                Do((a, "click NoButton\nshow Dialog"));
+                Assert.StartsWith("show Canvas/Dialog: inactive", a.Shown("Dialog")[0]);
+                Do((a, "back\nshow Dialog"));
+                Assert.StartsWith("show Canvas/Dialog: active", a.Shown("Dialog")[0]);
+
+                // Yes stops it: A is back at the menu, where back closes the search again; B loses the connection.
+                Do((a, "click YesButton\nwait 0.5\nshow FindPlayersButton"));
+                Assert.True(a.Saw("show Canvas/MenuButtons/FindPlayersButton: active"));
+                Until(() => b.Saw("text Canvas/Messages: " + Localized("disconnect_with_player")), a, b);
+                Do((a, "click FindPlayersButton\nback\nshow SearchPlayersDialog"));
+                Assert.StartsWith("show Canvas/SearchPlayersDialog: inactive", a.Shown("SearchPlayersDialog")[0]);
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void J24_APlayerLeavingEndsTheGameOnTheOtherSide(bool quits)
+        {
+            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var b = new Player("PlayerB", "127.0.0.3"))
+            {
+                Match(a, b);
+                if (quits)
+                {
+                    b.Send("quit");
+                }
+                else
+                {
+                    b.Kill();
+                }
+                Until(() => a.Saw("text Canvas/Messages: " + Localized("disconnect_with_player")), a);
+                Assert.Equal(1, a.Count("analytics: gameResult"));
+            }
+        }
+
+        /// <summary>B misses A's return (A's ball bounces on B's half, B's racket sends it out) and A misses B's.</summary>
+        private const string BotMisses = "hit BotHalfRaycaster\nhit BotRacket\nhit EnvironmentCollider\n";
+        private const string PlayerMisses = "hit PlayerHalfRaycaster\nhit PlayerRacket\nhit EnvironmentCollider\n";
+
+        /// <summary>A and B find each other, choose each other and wait through the countdown until A, who owns the game, serves.</summary>
+        private static void Match(Player a, Player b)
+        {
+            Search(a, b);
+            Do((a, "click " + b.Name));
+            Until(() => b.Mark() == "play", (a, ""), (b, "show " + a.Name));
+            Do((b, "click " + a.Name));
+            Until(() => b.Saw("On Opponent Start Serve message dispatched"), a, b);
+            Do((a, "wait 0.25"), (b, "wait 0.25"));
+        }
+
+        private static void AssertMirrored(Vector3 mine, Vector3 theirs)
+        {
+            Assert.True(Vector3.Distance(new Vector3(-mine.x, mine.y, -mine.z), theirs) < 0.15f, mine + " is not the mirror of " + theirs);
+        }
+
+        private static string Prefs(string text)
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        private static string Localized(string key)
+        {
+            var xml = System.Xml.Linq.XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "Localization.xml"));
+            return xml.Descendants("Word").First(w => (string)w.Attribute("key") == key)
+                .Elements("Value").First(v => (string)v.Attribute("language") == "english").Value;
+        }
+
+        /// <summary>The players open the search dialog one after the other and wait until each lists all the others.</summary>
+        private static void Search(params Player[] players)
+        {
+            foreach (var player in players)
+            {
+                Do((player, "click FindPlayersButton"));
+            }
+            Until(() => players.All(p => players.Where(o => o != p).All(o => p.Saw("CandidateButton(Clone)/Text: " + o.Name))), players);
+        }
+
+        /// <summary>Runs each player's commands at the same time and waits until all have run them.</summary>
+        private static void Do(params (Player player, string commands)[] steps)
+        {
+            foreach (var step in steps)
+            {
+                step.player.Send(step.commands);
+            }
+            foreach (var step in steps)
+            {
+                step.player.Await();
+            }
+        }
+
+        private static void Until(Func<bool> done, params Player[] players)
+        {
+            Until(done, players.Select(p => (p, "")).ToArray());
+        }
+
+        /// <summary>Lets the players play on, a quarter second at a time (each running its probe after it), until done; fails after 20 s.</summary>
+        private static void Until(Func<bool> done, params (Player player, string probe)[] players)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!done())
+            {
+                Assert.True(DateTime.UtcNow < deadline, "timed out; last lines:\n" + string.Join("\n", players.Select(p => p.player.Name + ":\n" + string.Join("\n", p.player.Tail(15)))));
+                Do(players.Select(p => (p.player, "wait 0.25\n" + p.probe)).ToArray());
+            }
+        }
+
+        /// <summary>
+        /// One player: the host program on its own loopback address and prefs file, with the others'
+        /// addresses to broadcast to, running the commands it is sent and printing what the player sees.
+        /// </summary>
+        private sealed class Player : IDisposable
+        {
+            private const string Ack = "show LAN";
+
+            public readonly string Name;
+            public readonly string PrefsPath;
+            private readonly Process process;
+            private readonly List<string> lines = new List<string>();
+            private int acks;
+            private int sent;
+
+            public Player(string name, string address, string prefs = LanPrefs)
+            {
+                Name = name;
+                PrefsPath = Prefs(prefs);
+                var start = new ProcessStartInfo("dotnet")
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    UseShellExecute = false
+                };
+                foreach (var arg in new[] { typeof(HostSession).Assembly.Location, "--scene", "game", "--prefs", PrefsPath, "--address", address, "--broadcast", Addresses, "--device", name })
+                {
+                    start.ArgumentList.Add(arg);
+                }
+                process = Process.Start(start);
+                process.OutputDataReceived += (sender, e) => Add(e.Data);
+                process.ErrorDataReceived += (sender, e) => Add(e.Data);
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+            }
+
+            public void Send(string commands)
+            {
+                process.StandardInput.WriteLine(commands + "\n" + Ack);
+                process.StandardInput.Flush();
+                sent++;
+            }
+
+            /// <summary>Waits until the player has run everything sent (bounded: the first command waits for the program to start).</summary>
+            public void Await()
+            {
+                lock (lines)
+                {
+                    var deadline = DateTime.UtcNow.AddSeconds(30);
+                    while (acks < sent)
+                    {
+                        var left = deadline - DateTime.UtcNow;
+                        Assert.True(left > TimeSpan.Zero && !process.HasExited, Name + " stopped answering:\n" + string.Join("\n", lines.Skip(lines.Count - 15)));
+                        Monitor.Wait(lines, left);
+                    }
+                }
+            }
+
+            public bool Saw(string text)
+            {
+                return Count(text) > 0;
+            }
+
+            public int Count(string text)
+            {
+                lock (lines)
+                {
+                    return lines.Count(l => l.Contains(text));
+                }
+            }
+
+            public string[] Tail(int count)
+            {
+                lock (lines)
+                {
+                    return lines.Skip(Math.Max(0, lines.Count - count)).ToArray();
+                }
+            }
+
+            /// <summary>The lines of the last `show` of an object whose path ends with the name.</summary>
+            public string[] Shown(string name)
+            {
+                lock (lines)
+                {
+                    var start = lines.FindLastIndex(l => l.StartsWith("show " + name + ":") || l.StartsWith("show ") && l.Contains("/" + name + ":"));
+                    return start < 0 ? new string[0] : lines.Skip(start).TakeWhile((l, i) => i == 0 || l.StartsWith("  ")).ToArray();
+                }
+            }
+
+            /// <summary>The world position in the last `show` of the object.</summary>
+            public Vector3 Position(string name)
+            {
+                var header = Shown(name)[0];
+                var v = header.Substring(header.LastIndexOf('(') + 1).TrimEnd(')').Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                return new Vector3(v[0], v[1], v[2]);
+            }
+
+            public void Kill()
+            {
+                process.Kill(true);
+                process.WaitForExit();
+            }
+
+            /// <summary>The mark last shown on a listed device's button: selected, play or none.</summary>
+            public string Mark()
+            {
+                var mark = Shown("CandidateButton(Clone)").FirstOrDefault(l => l.Contains("/Icon: "));
+                return mark == null ? "none" : mark.Substring(mark.LastIndexOf(' ') + 1);
+            }
+
+            private void Add(string line)
+            {
+                if (line == null)
+                {
+                    return;
+                }
+                lock (lines)
+                {
+                    lines.Add(line);
+                    if (line.StartsWith("show LAN:"))
+                    {
+                        acks++;
+                    }
+                    Monitor.PulseAll(lines);
+                }
+            }
+
+            public void Dispose()
+            {
+                try
+                {
+                    if (!process.HasExited)
+                    {
+                        process.StandardInput.WriteLine("quit");
+                        process.StandardInput.Flush();
+                        if (!process.WaitForExit(5000))
+                        {
+                            process.Kill(true);
+                        }
+                    }
+                }
+                catch (IOException)
+                {
+                }
+                process.Dispose();
+                File.Delete(PrefsPath);
+            }
+        }
+    }
+}
