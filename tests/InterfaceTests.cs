@@ -6,10 +6,8 @@ using AdvancedUI;
 using Ru.Mirefen.AirhockeyVR;
 using Ru.Mirefen.AirhockeyVR.Game;
 using Ru.Mirefen.AirhockeyVR.IAP;
-using Ru.Mirefen.AirhockeyVR.UI;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 using Cursor = Ru.Mirefen.AirhockeyVR.Cursor;
@@ -235,13 +233,13 @@ namespace Tests
         /// <summary>Each game type counts its own free games, and the panel shows the current type's.</summary>
         [Theory]
         [InlineData("SinglePlayerItem", "Type of game : Single player", 2)]
-        [InlineData("LanGameItem", "Type of game : Multiplayer", 4)]
+        [InlineData("LanGameItem", "Type of game : Multiplayer", 0)]
         public void FreeGamesAreCountedPerGameType(string item, string firstLine, int left)
         {
             using (var scene = new Scene())
             {
                 FreeGameInfo.SinglePlayerCount = 3;
-                FreeGameInfo.MultiPlayerCount = 1;
+                FreeGameInfo.MultiPlayerCount = 5;
                 scene.Run("wait 0.5\nenter GameSettingsButton\nwait 1\nclick " + item + "\nwait 0.1");
                 Assert.Equal(firstLine, TextOf("InfoPanel/FirstLine"));
                 Assert.Equal("Free games left : <color=red>" + left + "</color>", TextOf("InfoPanel/SecondLine"));

@@ -53,6 +53,7 @@ namespace UnityEngine.StandIn
             Coroutines.Clear();
             Invokes.Clear();
             Time.Reset();
+            Screen.SetResolution(1920, 1080, true);
             fixedAccumulator = 0f;
             Loaded = false;
             ResetRequested();
@@ -235,7 +236,8 @@ namespace UnityEngine.StandIn
         {
             foreach (var behaviour in Running().Where(b => !started.Contains(b)))
             {
-                if (started.Add(behaviour))
+                // An earlier Start may have hidden this one's object: its Start then waits.
+                if (behaviour.isActiveAndEnabled && !behaviour.destroyed && started.Add(behaviour))
                 {
                     Messages.Send(behaviour, "Start", null);
                 }

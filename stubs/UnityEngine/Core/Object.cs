@@ -182,7 +182,17 @@ namespace UnityEngine
 
         private static void CopySerializedFields(object source, object target, Dictionary<Object, Object> map)
         {
-            foreach (var field in Serialization.SerializedFields(source.GetType()))
+            // The engine's own components (a collider's size, say) keep their state in fields of
+            // their own, which a copy takes as well.
+            var engineFields = new List<FieldInfo>();
+            for (var type = source.GetType(); source is Component && !(source is Transform) && type != typeof(Component); type = type.BaseType)
+            {
+                if (type.Assembly == typeof(Object).Assembly)
+                {
+                    engineFields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+                }
+            }
+            foreach (var field in Serialization.SerializedFields(source.GetType()).Union(engineFields))
             {
                 field.SetValue(target, CopyValue(field.GetValue(source), map));
             }
