@@ -25,9 +25,11 @@ namespace Tests
         [Fact]
         public void J21_SearchDialogListsTheDevicesFoundByNameAndDropsOneThatStopsBroadcasting()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
+            using (var a = new Player("PlayerA", "127.0.0.2", ""))
             using (var b = new Player("PlayerB", "127.0.0.3"))
             {
+                // A chooses the LAN game in the game settings first (B chose it in an earlier session).
+                Do((a, "enter GameSettingsButton\nwait 1\nclick LanGameItem\nexit"), (b, "wait 1"));
                 Do((a, "click FindPlayersButton\nshow PlayersNotFound"), (b, "click FindPlayersButton"));
                 Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: active"));
 
@@ -370,6 +372,7 @@ namespace Tests
                     {
                         var left = deadline - DateTime.UtcNow;
                         Assert.True(left > TimeSpan.Zero && !process.HasExited, Name + " stopped answering:\n" + string.Join("\n", lines.Skip(lines.Count - 15)));
+                        Assert.False(lines.Any(l => l.Contains("can't bind")), Name + " could not take its address (is another player still there?)");
                         Monitor.Wait(lines, left);
                     }
                 }

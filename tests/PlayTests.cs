@@ -10,7 +10,6 @@ using Ru.Mirefen.PingPongVR;
 using Ru.Mirefen.PingPongVR.Ball;
 using Ru.Mirefen.PingPongVR.Ball.EventQueue;
 using Ru.Mirefen.PingPongVR.Racket;
-using Ru.Mirefen.PingPongVR.Racket.Bot;
 using Ru.Mirefen.ProjectileMotionPlugin;
 using Ru.Mirefen.Utility.Math.Raycast;
 using UnityEngine;
@@ -49,12 +48,13 @@ namespace Tests
             get { return Scene.Get<Text>("PlayerScore").text + ":" + Scene.Get<Text>("BotScore").text; }
         }
 
-        /// <summary>New Game in the menu, then the countdown: the player's serve begins.</summary>
+        /// <summary>The player's serve waits for the ball to be placed (after a serve its stage stays MakeHit).</summary>
         private static bool PlayerServing
         {
             get { return Scene.Get<PlayerServeMaker>("PlayerRacket").CurrentStage == PlayerServeMaker.Stage.BallPlacement; }
         }
 
+        /// <summary>New Game in the menu, then the countdown: the player's serve begins.</summary>
         private static Scene NewGame()
         {
             return new Scene().Run("wait 0.5\nclick NewGameButton\nwait 4.2");
@@ -317,6 +317,7 @@ namespace Tests
                 Assert.Equal(GameStatus.Game, Game.CurrentStatus);
                 scene.Run("click GameMenuButton\nwait 0.5");
                 Assert.Equal(GameStatus.Pause, Game.CurrentStatus);
+                Assert.False(Scene.Get<Ru.Mirefen.AirhockeyVR.UI.AnimatedVerticalLayout>("GameMenuDrop").IsClosed);
                 scene.Run("click GameMenuButton\nwait 0.5\nback\nwait 0.5\nclick YesButton\nwait 0.5");
                 Assert.Equal(GameStatus.Menu, Game.CurrentStatus);
                 Assert.True(scene.Printed("analytics: gameResult"));

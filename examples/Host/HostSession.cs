@@ -382,8 +382,6 @@ namespace Host
         /// state starts afresh: singletons are unset, static events have no listeners and static
         /// callbacks do nothing. Other static values (constants worked out once) keep theirs.
         /// </summary>
-        private static readonly Dictionary<FieldInfo, object> initialValues = new Dictionary<FieldInfo, object>();
-
         private static void ResetScriptStatics()
         {
             foreach (var type in typeof(Ru.Mirefen.AirhockeyVR.GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsDefined(typeof(CompilerGeneratedAttribute), false)))
@@ -394,17 +392,6 @@ namespace Host
                     if (typeof(Object).IsAssignableFrom(fieldType))
                     {
                         field.SetValue(null, null);
-                    }
-                    else if (fieldType == type)
-                    {
-                        // A lazy singleton starts unset and a preset instance (ProcessResult.NonFailed) as set: the value the
-                        // first session found, before any script ran.
-                        object initial;
-                        if (!initialValues.TryGetValue(field, out initial))
-                        {
-                            initialValues[field] = initial = field.GetValue(null);
-                        }
-                        field.SetValue(null, initial);
                     }
                     else if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(fieldType))
                     {

@@ -20,8 +20,6 @@ namespace Host
 {
     public static partial class GameScene
     {
-        private static NetworkMenu networkMenu;
-
         static partial void Network()
         {
             var lan = Obj("LAN");
@@ -31,18 +29,14 @@ namespace Host
             var matchMaking = lan.Add<LocaleMatchMaking>(m => m.ClientBehaviour = client);
             var lobby = lan.Add<NetworkLobbyBehaviour>(l => l.ClientBehaviour = client);
 
-            var controlButtons = HostSession.Named("ControlButtons");
-            var controls = controlButtons != null ? controlButtons.GetComponent<ControlButtons>() : null;
-            if (controls == null)
-            {
-                controls = (controlButtons ?? UI("ControlButtons", canvas)).Add<ControlButtons>();
-            }
+            // The menu's control buttons are the interface part's; the LAN menu hides them while its dialogs are open.
+            var controls = Object.FindObjectOfType<ControlButtons>() ?? UI("ControlButtons", canvas).Add<ControlButtons>();
 
             var searchDialog = SearchDialog(matchMaking, lobby);
             var randomDialog = RandomDialog(matchMaking, lobby);
 
             var dialogController = menu.GetComponent<MenuDialogController>();
-            networkMenu = Obj("NetworkMenu").Add<NetworkMenu>(m =>
+            var networkMenu = Obj("NetworkMenu").Add<NetworkMenu>(m =>
             {
                 m.MenuButtons = menuButtons;
                 m.MenuDialog = dialog;
