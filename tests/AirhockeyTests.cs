@@ -1,17 +1,14 @@
 // Air hockey jobs J25-J30 through the host's airhockey scene: goals, the puck's life and bounds, its
 // bounce prediction, the LAN puck between two host processes, the older socket layer, and the
 // players' settings and colours.
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Linq;
-using System.Threading;
 using Ru.Mirefen.AirhockeyVR;
 using Ru.Mirefen.SocketMessaging.Test;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Scene;
+using static Tests.HostProcess;
 
 namespace Tests
 {
@@ -22,11 +19,6 @@ namespace Tests
         private static Vector3 PuckPosition()
         {
             return Scene.Find(Puck).transform.localPosition;
-        }
-
-        private static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-        {
-            Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
         }
 
         [Fact]
@@ -99,7 +91,7 @@ namespace Tests
         }
 
         /// <summary>The puck sent off at (2, 0, 1) from the centre; frames run until its speed tracker has measured a step.</summary>
-        private static Scene MovingPuck(out WasherTrajectoryPredictor predictor, out float speed)
+        private static Scene MovingPuck(out WasherTrajectoryPredictor predictor, out float speed, out Vector3 start)
         {
             var scene = new Scene("airhockey").Run("wait 0.2\ncall Washer Washer.set_RbVelocity 2,0,1\nwait 0.05");
             var tracker = Scene.Get<SpeedTracker>(Puck);
@@ -109,17 +101,15 @@ namespace Tests
             }
             predictor = Scene.Get<WasherTrajectoryPredictor>(Puck);
             speed = tracker.Velocity;
+            start = Scene.Find(Puck).transform.position;
             return scene;
         }
 
         [Fact]
         public void PredictionBouncesOffTheWallTheSphereCastMeets()
         {
-            WasherTrajectoryPredictor predictor;
-            float speed;
-            using (MovingPuck(out predictor, out speed))
+            using (MovingPuck(out var predictor, out var speed, out var start))
             {
-                var start = Scene.Find(Puck).transform.position;
                 var direction = new Vector3(2f, 0f, 1f).normalized;
                 var predicted = predictor.DoPredict(0.5f);
 
@@ -135,11 +125,8 @@ namespace Tests
         [Fact]
         public void PredictionGoesStraightWhenNoWallIsWithinReach()
         {
-            WasherTrajectoryPredictor predictor;
-            float speed;
-            using (MovingPuck(out predictor, out speed))
+            using (MovingPuck(out var predictor, out var speed, out var start))
             {
-                var start = Scene.Find(Puck).transform.position;
                 var predicted = predictor.DoPredict(0.1f);
                 Near(start + new Vector3(2f, 0f, 1f).normalized * speed * 0.1f, predicted);
 
@@ -200,22 +187,21 @@ namespace Tests
         [Fact]
         public void OwnersPuckIsMirroredOnTheOtherSide()
         {
-            using (var a = new HostProcess("127.0.0.12", multiPlayer: true))
+            using (var a = Player("127.0.0.12", LanPrefs))
             {
                 // A searches 1.5 s before B, as two players never start on the same frame (requests sent
                 // at the very same moment cross); A should own the game, but the owner is read from what each says.
-                Assert.True(SpinUntil(() => a.Printed("RandomGameDialog/Message"), 30));
-                Until(() => false, 1.5, a);
-                using (var b = new HostProcess("127.0.0.13", multiPlayer: true))
+                Do((a, "wait 1.5"));
+                Assert.True(a.Saw("RandomGameDialog/Message"));
+                using (var b = Player("127.0.0.13", LanPrefs))
                 {
-                    Assert.True(Until(() => a.Printed("text Canvas/Messages: 0") && b.Printed("text Canvas/Messages: 0"), 40, a, b), a + "\n---\n" + b);
-                    var owner = a.Printed("Start as Owner") ? a : b;
+                    Until(() => a.Saw("text Canvas/Messages: 0") && b.Saw("text Canvas/Messages: 0"), 40, a, b);
+                    var owner = a.Saw("Start as Owner") ? a : b;
                     var guest = owner == a ? b : a;
-                    Assert.True(guest.Printed("Start as Guest"));
+                    Assert.True(guest.Saw("Start as Guest"));
 
-                    owner.Run("call Washer Washer.WasherToPosition 0.3,-0.2");
-                    guest.EachStep = "show Table/Washer";
-                    Assert.True(Until(() => guest.Printed("show Table/Washer: active at (-0.3, 0.8, 0.2)"), 15, a, b));
+                    Do((owner, "call Washer Washer.WasherToPosition 0.3,-0.2"));
+                    Until(() => guest.Saw("show Table/Washer: active at (-0.3, 0.8, 0.2)"), 15, (owner, ""), (guest, "show Table/Washer"));
                 }
             }
         }
@@ -223,155 +209,30 @@ namespace Tests
         [Fact]
         public void SocketServersKeepTheGameStateInStep()
         {
-            using (var a = new HostProcess("127.0.0.12", server: "127.0.0.13"))
-            using (var b = new HostProcess("127.0.0.13", server: "127.0.0.12"))
+            using (var a = Player("127.0.0.12", "", server: "127.0.0.13"))
+            using (var b = Player("127.0.0.13", "", server: "127.0.0.12"))
             {
-                Assert.True(Until(() => a.Printed("IsGuestStartedGame False") && b.Printed("IsGuestStartedGame False"), 30, a, b), a + "\n---\n" + b);
-                a.Run("call SocketServer AirHockeyClient.ConnectToServer");
-                b.Run("call SocketServer AirHockeyClient.ConnectToServer");
-                Assert.True(Until(() => a.Printed("OnConnectEvent") && b.Printed("OnConnectEvent"), 15, a, b), a + "\n---\n" + b);
-                Until(() => false, 0.5, a, b);
+                Until(() => a.Saw("IsGuestStartedGame False") && b.Saw("IsGuestStartedGame False"), 30, a, b);
+                Do((a, "call SocketServer AirHockeyClient.ConnectToServer"), (b, "call SocketServer AirHockeyClient.ConnectToServer"));
+                Until(() => a.Saw("OnConnectEvent") && b.Saw("OnConnectEvent"), 15, a, b);
+                Do((a, "wait 0.5"), (b, "wait 0.5"));
 
-                a.Run("call SocketServer RemoteServer.StartGame");
-                Assert.True(Until(() => b.Printed("IsGuestStartedGame True"), 10, a, b), a + "\n---\n" + b);
-                Assert.True(b.Printed("Server stateChanged"));
+                Do((a, "call SocketServer RemoteServer.StartGame"));
+                Until(() => b.Saw("IsGuestStartedGame True"), 10, a, b);
+                Assert.True(b.Saw("Server stateChanged"));
 
-                b.Run("call SocketServer RemoteServer.SetGuestAsWasherOwner");
-                Assert.True(Until(() => a.Printed("WasherOwner Guest\nIsOwnerStartedGame False\nIsGuestStartedGame True"), 10, a, b), a + "\n---\n" + b);
+                Do((b, "call SocketServer RemoteServer.SetGuestAsWasherOwner"));
+                Until(() => a.Saw("WasherOwner Guest\nIsOwnerStartedGame False\nIsGuestStartedGame True"), 10, a, b);
             }
-        }
-
-        private static bool SpinUntil(Func<bool> condition, double seconds)
-        {
-            return SpinWait.SpinUntil(() => { Thread.Sleep(50); return condition(); }, TimeSpan.FromSeconds(seconds));
         }
 
         /// <summary>
-        /// Runs the players' frames 0.2 s at a time, in step (each answers with a show line), until the
-        /// condition holds or the time is up.
+        /// An air hockey player on its own loopback address (its device name too), broadcasting to the other's;
+        /// with the LAN game in its prefs it searches a random game, else it holds the socket layer, connecting to server.
         /// </summary>
-        private static bool Until(Func<bool> condition, double seconds, params HostProcess[] players)
+        private static HostProcess Player(string address, string prefs, string server = null)
         {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.Elapsed.TotalSeconds > seconds)
-                {
-                    return false;
-                }
-                var counts = players.Select(p => p.Count("show Table: ")).ToArray();
-                foreach (var player in players)
-                {
-                    player.Run("wait 0.2\n" + (player.EachStep != null ? player.EachStep + "\n" : "") + "show Table");
-                }
-                for (var i = 0; i < players.Length; i++)
-                {
-                    var player = players[i];
-                    var count = counts[i];
-                    SpinUntil(() => player.Count("show Table: ") > count, 10);
-                }
-            }
-            return true;
-        }
-
-        /// <summary>An airhockey host process on its own loopback address, driven through its standard input.</summary>
-        private sealed class HostProcess : IDisposable
-        {
-            private readonly Process process;
-            private readonly List<string> lines = new List<string>();
-            private readonly string prefs = Path.GetTempFileName();
-
-            /// <summary>Multiplayer (the game type in its PlayerPrefs) builds the LAN lobby; else the socket layer, connecting to server.</summary>
-            public HostProcess(string address, bool multiPlayer = false, string server = null)
-            {
-                if (multiPlayer)
-                {
-                    PlayerPrefs.FilePath = prefs;
-                    Settings.CurrentGameType = Settings.GameType.MultiPlayer;
-                    PlayerPrefs.FilePath = null;
-                }
-                var start = new ProcessStartInfo("dotnet")
-                {
-                    WorkingDirectory = AppContext.BaseDirectory,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    UseShellExecute = false,
-                };
-                foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--scene", "airhockey", "--prefs", prefs,
-                                            "--address", address, "--broadcast", "127.0.0.12,127.0.0.13", "--device", address })
-                {
-                    start.ArgumentList.Add(arg);
-                }
-                if (server != null)
-                {
-                    start.Environment["AIRHOCKEY_SERVER"] = server;
-                }
-                process = Process.Start(start);
-                process.OutputDataReceived += (sender, e) =>
-                {
-                    if (e.Data != null)
-                    {
-                        lock (lines)
-                        {
-                            lines.Add(e.Data);
-                        }
-                    }
-                };
-                process.BeginOutputReadLine();
-            }
-
-            /// <summary>A command the test sends along with each step.</summary>
-            public string EachStep { get; set; }
-
-            public void Run(string commands)
-            {
-                process.StandardInput.WriteLine(commands);
-                process.StandardInput.Flush();
-            }
-
-            /// <summary>How many times the text was printed; a text with line breaks matches consecutive lines.</summary>
-            public int Count(string text)
-            {
-                lock (lines)
-                {
-                    var parts = text.Split('\n');
-                    return Enumerable.Range(0, Math.Max(0, lines.Count - parts.Length + 1))
-                        .Count(i => parts.Select((p, j) => lines[i + j].Contains(p)).All(x => x));
-                }
-            }
-
-            public bool Printed(string text)
-            {
-                return Count(text) > 0;
-            }
-
-            /// <summary>What it printed, less the spruces' per-frame sway log, for a failure's message.</summary>
-            public override string ToString()
-            {
-                lock (lines)
-                {
-                    return string.Join("\n", lines.Where(l => !float.TryParse(l, out _) && !l.StartsWith("show Table: ")));
-                }
-            }
-
-            public void Dispose()
-            {
-                try
-                {
-                    Run("quit");
-                }
-                catch (IOException)
-                {
-                }
-                // Its sockets must be closed before the next test binds the same addresses.
-                if (!process.WaitForExit(15000))
-                {
-                    process.Kill();
-                    process.WaitForExit();
-                }
-                process.Dispose();
-                File.Delete(prefs);
-            }
+            return new HostProcess("airhockey", address, address, "127.0.0.12,127.0.0.13", prefs, server);
         }
     }
 }

@@ -185,9 +185,7 @@ namespace Tests
         [InlineData("current_language_key\tgerman", "wait 0.1", "Error: Language german doesn't exist!", "InfoPanel/FirstLine", " : ")]
         public void LocalizationMissesLogAnErrorAndShowEmpty(string prefs, string command, string error, string text, string shown)
         {
-            var path = Path.GetTempFileName();
-            File.WriteAllText(path, prefs);
-            using (var scene = new Scene(prefsPath: path))
+            using (var scene = new Scene(prefsPath: Scene.PrefsFile(prefs)))
             {
                 scene.Run(command);
                 Assert.True(scene.Printed(error));

@@ -4,14 +4,11 @@
 // command by command, so every step waits only as long as the players need. Branches that need no
 // other player run in this process.
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.HostProcess;
 
 namespace Tests
 {
@@ -19,14 +16,11 @@ namespace Tests
     {
         private const string Addresses = "127.0.0.2,127.0.0.3,127.0.0.4";
 
-        /// <summary>The player chose the LAN game in the game settings earlier (the choice is kept in the prefs).</summary>
-        private const string LanPrefs = "game_type_key\t1\n";
-
         [Fact]
         public void J21_SearchDialogListsTheDevicesFoundByNameAndDropsOneThatStopsBroadcasting()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2", ""))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2", ""))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 // A chooses the LAN game in the game settings first (B chose it in an earlier session).
                 Do((a, "enter GameSettingsButton\nwait 1\nclick LanGameItem\nexit"), (b, "wait 1"));
@@ -49,13 +43,13 @@ namespace Tests
         [Fact]
         public void J22_ChoosingEachOtherStartsTheGameOnceOnBothSidesAsOwnerAndGuest()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 Search(a, b);
                 Do((a, "click PlayerB\nshow PlayerB"));
-                Assert.Equal("selected", a.Mark());
-                Until(() => b.Mark() == "play", (a, ""), (b, "show PlayerA"));
+                Assert.Equal("selected", Mark(a));
+                Until(() => Mark(b) == "play", (a, ""), (b, "show PlayerA"));
 
                 Do((b, "click PlayerA"));
                 Until(() => a.Saw("text Canvas/Messages: 0") && b.Saw("text Canvas/Messages: 0"), a, b);
@@ -78,21 +72,21 @@ namespace Tests
         [Fact]
         public void J22_ChoosingAnotherDeviceCancelsTheFirstRequest()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
-            using (var c = new Player("PlayerC", "127.0.0.4"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
+            using (var c = Player("PlayerC", "127.0.0.4"))
             {
                 Search(a, b, c);
                 Do((a, "click PlayerB"));
-                Until(() => b.Mark() == "play", (a, ""), (b, "show PlayerA"), (c, ""));
+                Until(() => Mark(b) == "play", (a, ""), (b, "show PlayerA"), (c, ""));
 
                 Do((a, "click PlayerC\nshow PlayerB"));
-                Assert.Equal("none", a.Mark());
+                Assert.Equal("none", Mark(a));
                 Do((a, "show PlayerC"));
-                Assert.Equal("selected", a.Mark());
-                Until(() => c.Mark() == "play", (a, ""), (b, ""), (c, "show PlayerA"));
+                Assert.Equal("selected", Mark(a));
+                Until(() => Mark(c) == "play", (a, ""), (b, ""), (c, "show PlayerA"));
                 Do((b, "show PlayerA"));
-                Assert.Equal("none", b.Mark());
+                Assert.Equal("none", Mark(b));
 
                 // C chooses A back: A and C play; B's lobby stays as it was.
                 Do((c, "click PlayerA"));
@@ -104,8 +98,8 @@ namespace Tests
         [Fact]
         public void J23_RandomGameMatchesTwoPlayersSearchingAtOnce()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 // B starts searching 1.5 s after A: each requests the other every 3 s, in turn.
                 Do((a, "click RandomGameButton\nwait 1.5"), (b, "wait 1.5"));
@@ -124,7 +118,7 @@ namespace Tests
         [Fact]
         public void J23_RandomGameClosesWhenItsCountEndsWithNobodyThere()
         {
-            using (var scene = new Scene(prefsPath: Prefs(LanPrefs)))
+            using (var scene = new Scene(prefsPath: Scene.PrefsFile(LanPrefs)))
             {
                 scene.Run("click RandomGameButton\nwait 29.5\nshow RandomGameDialog");
                 Assert.True(scene.Printed("text Canvas/RandomGameDialog/Message: " + Localized("searching_for_game_29")));
@@ -142,7 +136,7 @@ namespace Tests
         [InlineData("multiplayer_games_count\t5\n", false)]
         public void J23_RandomGamePastTheFreeMultiplayerGamesOpensTheBuyOffer(string count, bool opens)
         {
-            using (var scene = new Scene(prefsPath: Prefs(LanPrefs + count)))
+            using (var scene = new Scene(prefsPath: Scene.PrefsFile(LanPrefs + count)))
             {
                 scene.Run("click RandomGameButton\nshow RandomGameDialog\nshow Dialog");
                 Assert.Equal(opens, scene.Printed("show Canvas/RandomGameDialog: active"));
@@ -153,8 +147,8 @@ namespace Tests
         [Fact]
         public void J24_TheBallOwnersServeBallAndRacketReachTheOtherSideMirroredAndPointsShowOnBoth()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 Match(a, b);
 
@@ -179,8 +173,8 @@ namespace Tests
         [Fact]
         public void J24_TheFirstToElevenWinsOnBothSides()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 Match(a, b);
                 Do((a, BotMisses + BotMisses + string.Concat(Enumerable.Repeat(PlayerMisses, 11))));
@@ -200,8 +194,8 @@ namespace Tests
         [Fact]
         public void J24_BackOpensTheEndNetworkGameDialogNoResumesYesStops()
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 Match(a, b);
                 Do((a, "back\nshow Dialog"));
@@ -228,8 +222,8 @@ namespace Tests
         [InlineData(false)]
         public void J24_APlayerLeavingEndsTheGameOnTheOtherSide(bool quits)
         {
-            using (var a = new Player("PlayerA", "127.0.0.2"))
-            using (var b = new Player("PlayerB", "127.0.0.3"))
+            using (var a = Player("PlayerA", "127.0.0.2"))
+            using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 Match(a, b);
                 if (quits)
@@ -250,11 +244,11 @@ namespace Tests
         private const string PlayerMisses = "hit PlayerHalfRaycaster\nhit PlayerRacket\nhit EnvironmentCollider\n";
 
         /// <summary>A and B find each other, choose each other and wait through the countdown until A, who owns the game, serves.</summary>
-        private static void Match(Player a, Player b)
+        private static void Match(HostProcess a, HostProcess b)
         {
             Search(a, b);
             Do((a, "click " + b.Name));
-            Until(() => b.Mark() == "play", (a, ""), (b, "show " + a.Name));
+            Until(() => Mark(b) == "play", (a, ""), (b, "show " + a.Name));
             Do((b, "click " + a.Name));
             Until(() => b.Saw("On Opponent Start Serve message dispatched"), a, b);
             Do((a, "wait 0.25"), (b, "wait 0.25"));
@@ -265,13 +259,6 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(-mine.x, mine.y, -mine.z), theirs) < 0.15f, mine + " is not the mirror of " + theirs);
         }
 
-        private static string Prefs(string text)
-        {
-            var path = Path.GetTempFileName();
-            File.WriteAllText(path, text);
-            return path;
-        }
-
         private static string Localized(string key)
         {
             var xml = System.Xml.Linq.XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "Localization.xml"));
@@ -280,7 +267,7 @@ namespace Tests
         }
 
         /// <summary>The players open the search dialog one after the other and wait until each lists all the others.</summary>
-        private static void Search(params Player[] players)
+        private static void Search(params HostProcess[] players)
         {
             foreach (var player in players)
             {
@@ -289,184 +276,17 @@ namespace Tests
             Until(() => players.All(p => players.Where(o => o != p).All(o => p.Saw("CandidateButton(Clone)/Text: " + o.Name))), players);
         }
 
-        /// <summary>Runs each player's commands at the same time and waits until all have run them.</summary>
-        private static void Do(params (Player player, string commands)[] steps)
+        /// <summary>The mark last shown on a listed device's button: selected, play or none.</summary>
+        private static string Mark(HostProcess player)
         {
-            foreach (var step in steps)
-            {
-                step.player.Send(step.commands);
-            }
-            foreach (var step in steps)
-            {
-                step.player.Await();
-            }
+            var mark = player.Shown("CandidateButton(Clone)").FirstOrDefault(l => l.Contains("/Icon: "));
+            return mark == null ? "none" : mark.Substring(mark.LastIndexOf(' ') + 1);
         }
 
-        private static void Until(Func<bool> done, params Player[] players)
+        /// <summary>One player: the game scene's host on its own loopback address, broadcasting to the others'.</summary>
+        private static HostProcess Player(string name, string address, string prefs = LanPrefs)
         {
-            Until(done, players.Select(p => (p, "")).ToArray());
-        }
-
-        /// <summary>Lets the players play on, a quarter second at a time (each running its probe after it), until done; fails after 20 s.</summary>
-        private static void Until(Func<bool> done, params (Player player, string probe)[] players)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!done())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "timed out; last lines:\n" + string.Join("\n", players.Select(p => p.player.Name + ":\n" + string.Join("\n", p.player.Tail(15)))));
-                Do(players.Select(p => (p.player, "wait 0.25\n" + p.probe)).ToArray());
-            }
-        }
-
-        /// <summary>
-        /// One player: the host program on its own loopback address and prefs file, with the others'
-        /// addresses to broadcast to, running the commands it is sent and printing what the player sees.
-        /// </summary>
-        private sealed class Player : IDisposable
-        {
-            private const string Ack = "show LAN";
-
-            public readonly string Name;
-            public readonly string PrefsPath;
-            private readonly Process process;
-            private readonly List<string> lines = new List<string>();
-            private int acks;
-            private int sent;
-
-            public Player(string name, string address, string prefs = LanPrefs)
-            {
-                Name = name;
-                PrefsPath = Prefs(prefs);
-                var start = new ProcessStartInfo("dotnet")
-                {
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true,
-                    UseShellExecute = false
-                };
-                foreach (var arg in new[] { typeof(HostSession).Assembly.Location, "--scene", "game", "--prefs", PrefsPath, "--address", address, "--broadcast", Addresses, "--device", name })
-                {
-                    start.ArgumentList.Add(arg);
-                }
-                process = Process.Start(start);
-                process.OutputDataReceived += (sender, e) => Add(e.Data);
-                process.ErrorDataReceived += (sender, e) => Add(e.Data);
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-            }
-
-            public void Send(string commands)
-            {
-                process.StandardInput.WriteLine(commands + "\n" + Ack);
-                process.StandardInput.Flush();
-                sent++;
-            }
-
-            /// <summary>Waits until the player has run everything sent (bounded: the first command waits for the program to start).</summary>
-            public void Await()
-            {
-                lock (lines)
-                {
-                    var deadline = DateTime.UtcNow.AddSeconds(30);
-                    while (acks < sent)
-                    {
-                        var left = deadline - DateTime.UtcNow;
-                        Assert.True(left > TimeSpan.Zero && !process.HasExited, Name + " stopped answering:\n" + string.Join("\n", lines.Skip(lines.Count - 15)));
-                        Assert.False(lines.Any(l => l.Contains("can't bind")), Name + " could not take its address (is another player still there?)");
-                        Monitor.Wait(lines, left);
-                    }
-                }
-            }
-
-            public bool Saw(string text)
-            {
-                return Count(text) > 0;
-            }
-
-            public int Count(string text)
-            {
-                lock (lines)
-                {
-                    return lines.Count(l => l.Contains(text));
-                }
-            }
-
-            public string[] Tail(int count)
-            {
-                lock (lines)
-                {
-                    return lines.Skip(Math.Max(0, lines.Count - count)).ToArray();
-                }
-            }
-
-            /// <summary>The lines of the last `show` of an object whose path ends with the name.</summary>
-            public string[] Shown(string name)
-            {
-                lock (lines)
-                {
-                    var start = lines.FindLastIndex(l => l.StartsWith("show " + name + ":") || l.StartsWith("show ") && l.Contains("/" + name + ":"));
-                    return start < 0 ? new string[0] : lines.Skip(start).TakeWhile((l, i) => i == 0 || l.StartsWith("  ")).ToArray();
-                }
-            }
-
-            /// <summary>The world position in the last `show` of the object.</summary>
-            public Vector3 Position(string name)
-            {
-                var header = Shown(name)[0];
-                var v = header.Substring(header.LastIndexOf('(') + 1).TrimEnd(')').Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                return new Vector3(v[0], v[1], v[2]);
-            }
-
-            public void Kill()
-            {
-                process.Kill(true);
-                process.WaitForExit();
-            }
-
-            /// <summary>The mark last shown on a listed device's button: selected, play or none.</summary>
-            public string Mark()
-            {
-                var mark = Shown("CandidateButton(Clone)").FirstOrDefault(l => l.Contains("/Icon: "));
-                return mark == null ? "none" : mark.Substring(mark.LastIndexOf(' ') + 1);
-            }
-
-            private void Add(string line)
-            {
-                if (line == null)
-                {
-                    return;
-                }
-                lock (lines)
-                {
-                    lines.Add(line);
-                    if (line.StartsWith("show LAN:"))
-                    {
-                        acks++;
-                    }
-                    Monitor.PulseAll(lines);
-                }
-            }
-
-            public void Dispose()
-            {
-                try
-                {
-                    if (!process.HasExited)
-                    {
-                        process.StandardInput.WriteLine("quit");
-                        process.StandardInput.Flush();
-                        if (!process.WaitForExit(5000))
-                        {
-                            process.Kill(true);
-                        }
-                    }
-                }
-                catch (IOException)
-                {
-                }
-                process.Dispose();
-                File.Delete(PrefsPath);
-            }
+            return new HostProcess("game", name, address, Addresses, prefs);
         }
     }
 }

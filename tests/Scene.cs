@@ -41,6 +41,19 @@ namespace Tests
             return Find(name).GetComponent<T>();
         }
 
+        /// <summary>A temp prefs file holding the text (key, tab, value lines), for a session that starts with them.</summary>
+        public static string PrefsFile(string text)
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        public static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+        {
+            Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
+        }
+
         public bool Printed(string line)
         {
             return Lines.Any(l => l.Contains(line));

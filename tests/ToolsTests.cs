@@ -19,17 +19,13 @@ using Ru.Mirefen.VRPlatformSwitcher;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Scene;
 using Test = Ru.Mirefen.ProjectileMotionPlugin.Test.Test;
 
 namespace Tests
 {
     public class ToolsTests
     {
-        private static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-        {
-            Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
-        }
-
         private static void Same(Quaternion expected, Quaternion actual)
         {
             Near(expected * Vector3.forward, actual * Vector3.forward);

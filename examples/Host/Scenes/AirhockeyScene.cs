@@ -5,14 +5,10 @@
 // older socket client and server with its debugger; multiplayer holds the LAN lobby, searching for a
 // random game at once (the LAN transport and the socket layer can't share the process's events).
 using System;
-using AdvancedUI.Localization;
 using MyNamespace;
 using Ru.Mirefen.AirhockeyVR;
-using Ru.Mirefen.AirhockeyVR.Analitics;
-using Ru.Mirefen.AirhockeyVR.Analitics.Utility;
 using Ru.Mirefen.AirhockeyVR.Networking;
 using Ru.Mirefen.AirhockeyVR.Networking.GameController;
-using Ru.Mirefen.AirhockeyVR.Networking.Lobby;
 using Ru.Mirefen.AirhockeyVR.UI;
 using Ru.Mirefen.ProjectileMotionPlugin.Test;
 using Ru.Mirefen.SocketMessaging.Test;
@@ -58,10 +54,7 @@ namespace Host
             canvas.transform.position = new Vector3(0f, 1.6f, 1.5f);
 
             var gameController = Obj("GameController").Add<GameController>();
-            var network = Obj("NetworkGameController");
-            var motionController = network.Add<NetworkMotionController>();
-            var networkGameController = network.Add<NetworkGameControllerBehaviour>(n => n.MotionController = motionController);
-            motionController.GameController = networkGameController;
+            var networkGameController = GameScene.NetworkControllers();
 
             Table(gameController, networkGameController);
             Players();
@@ -161,18 +154,6 @@ namespace Host
             Wire(gate.OnGoal, new UnityAction<PlayerType>(events.InitiateOnGoalEvent));
         }
 
-        /// <summary>The assets the scene instantiates, kept under an inactive holder so that they never wake.</summary>
-        private static GameObject Prefabs()
-        {
-            var prefabs = HostSession.Named("Prefabs");
-            if (prefabs == null)
-            {
-                prefabs = Obj("Prefabs");
-                prefabs.SetActive(false);
-            }
-            return prefabs;
-        }
-
         /// <summary>
         /// Both players' mallets made from their prefabs (this side's reports its position and takes
         /// the puck over on contact in a network game), their colours, and the counters that show
@@ -247,41 +228,11 @@ namespace Host
         /// </summary>
         private static void Lan()
         {
-            var systems = Obj("Systems");
-            systems.Add<Localizator>(l =>
-            {
-                l.XmlTextAsset = Resources.Load<TextAsset>("Localization");
-                l.DefaultLanguage = "english";
-            });
-            var statistics = Obj("Statistics");
-            var sessionWatcher = statistics.Add<SessionWatcher>();
-            var fpsCounter = statistics.Add<FpsCounter>();
-            statistics.Add<GameWatcher>(w =>
-            {
-                w.SessionWatcher = sessionWatcher;
-                w.FpsCounter = fpsCounter;
-            });
-            var messageText = Label("Messages", canvas);
-            messageText.gameObject.Add<MessagesController>(m =>
-            {
-                m.Text = messageText;
-                m.LocalizedText = messageText.gameObject.Add<LocalizedText>();
-            });
-
-            var lan = Obj("LAN");
-            // The broadcast data (UTF-16 JSON) needs more than the default 32-byte buffer.
-            var client = lan.Add<StormHockeyClientBehaviour>(c => c.BufferSize = 512);
-            var matchMaking = lan.Add<LocaleMatchMaking>(m => m.ClientBehaviour = client);
-            var lobby = lan.Add<NetworkLobbyBehaviour>(l => l.ClientBehaviour = client);
-            var dialog = UI("RandomGameDialog", canvas);
-            var message = Label("Message", dialog);
-            dialog.Add<RandomNetworkGameDialog>(d =>
-            {
-                d.TickCount = 30;
-                d.LocaleMatchMaking = matchMaking;
-                d.NetworkLobby = lobby;
-                d.Message = message.gameObject.Add<LocalizedText>();
-            });
+            GameScene.Localization();
+            GameScene.Statistics();
+            GameScene.Messages(canvas);
+            var (matchMaking, lobby) = GameScene.Lan();
+            GameScene.RandomDialog(canvas, true, matchMaking, lobby);
         }
 
         /// <summary>

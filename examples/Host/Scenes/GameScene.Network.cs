@@ -22,18 +22,13 @@ namespace Host
     {
         static partial void Network()
         {
-            var lan = Obj("LAN");
-            // The broadcast carries this device's data as UTF-16 JSON (about 160 bytes with a short
-            // device name), read into a buffer of this size, so the default 32 bytes won't hold it.
-            var client = lan.Add<StormHockeyClientBehaviour>(c => c.BufferSize = 512);
-            var matchMaking = lan.Add<LocaleMatchMaking>(m => m.ClientBehaviour = client);
-            var lobby = lan.Add<NetworkLobbyBehaviour>(l => l.ClientBehaviour = client);
+            var (matchMaking, lobby) = Lan();
 
             // The menu's control buttons are the interface part's; the LAN menu hides them while its dialogs are open.
             var controls = Object.FindObjectOfType<ControlButtons>() ?? UI("ControlButtons", canvas).Add<ControlButtons>();
 
             var searchDialog = SearchDialog(matchMaking, lobby);
-            var randomDialog = RandomDialog(matchMaking, lobby);
+            var randomDialog = RandomDialog(canvas, false, matchMaking, lobby);
 
             var dialogController = menu.GetComponent<MenuDialogController>();
             var networkMenu = Obj("NetworkMenu").Add<NetworkMenu>(m =>
@@ -54,7 +49,19 @@ namespace Host
             Wire(dialog.OnCancel, new UnityAction<MenuDialog>(networkMenu.OnCancel));
             Wire(touchpad.OnBackButton, new UnityAction<OVRTouchpadSimpleHelper.BackButtonEventData>(networkMenu.OnBackButtonTap));
 
-            NetworkPlay(lan);
+            NetworkPlay(lobby.gameObject);
+        }
+
+        /// <summary>The LAN object: the StormHockey client with the device search and the lobby (the air hockey scene's LAN layer too).</summary>
+        internal static (LocaleMatchMaking, NetworkLobbyBehaviour) Lan()
+        {
+            var lan = Obj("LAN");
+            // The broadcast carries this device's data as UTF-16 JSON (about 160 bytes with a short
+            // device name), read into a buffer of this size, so the default 32 bytes won't hold it.
+            var client = lan.Add<StormHockeyClientBehaviour>(c => c.BufferSize = 512);
+            var matchMaking = lan.Add<LocaleMatchMaking>(m => m.ClientBehaviour = client);
+            var lobby = lan.Add<NetworkLobbyBehaviour>(l => l.ClientBehaviour = client);
+            return (matchMaking, lobby);
         }
 
         /// <summary>
@@ -87,10 +94,7 @@ namespace Host
         /// <summary>The list of devices found, one button each (made from the prefab), and "players not found" while it is empty.</summary>
         private static SearchPlayersResponcesDialog SearchDialog(LocaleMatchMaking matchMaking, NetworkLobbyBehaviour lobby)
         {
-            // The prefab is an asset, not a scene object: kept under an inactive holder, it never wakes.
-            var prefabs = Obj("NetworkPrefabs");
-            prefabs.SetActive(false);
-            var candidate = Button("CandidateButton", prefabs);
+            var candidate = Button("CandidateButton", Prefabs("NetworkPrefabs"));
             var mark = candidate.transform.Find("Icon").GetComponent<Image>();
             candidate.gameObject.Add<SearchPlayersCandidateButton>(b =>
             {
@@ -113,11 +117,11 @@ namespace Host
             });
         }
 
-        /// <summary>The random game search: a 30 s count with its localized "searching" message.</summary>
-        private static RandomNetworkGameDialog RandomDialog(LocaleMatchMaking matchMaking, NetworkLobbyBehaviour lobby)
+        /// <summary>The random game search: a 30 s count with its localized "searching" message (open at once in the air hockey scene).</summary>
+        internal static RandomNetworkGameDialog RandomDialog(GameObject parent, bool open, LocaleMatchMaking matchMaking, NetworkLobbyBehaviour lobby)
         {
-            var o = UI("RandomGameDialog", canvas);
-            o.SetActive(false);
+            var o = UI("RandomGameDialog", parent);
+            o.SetActive(open);
             var message = Label("Message", o);
             return o.Add<RandomNetworkGameDialog>(d =>
             {

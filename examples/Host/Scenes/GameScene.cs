@@ -57,36 +57,16 @@ namespace Host
 
         private static void Systems()
         {
-            var systems = Obj("Systems");
-            localizator = systems.Add<Localizator>(l =>
-            {
-                l.XmlTextAsset = Resources.Load<TextAsset>("Localization");
-                l.DefaultLanguage = "english";
-            });
-            systems.Add<LocalizatorBridge>(b => b.Localizator = localizator);
-
-            var statistics = Obj("Statistics");
-            var sessionWatcher = statistics.Add<SessionWatcher>();
-            var fpsCounter = statistics.Add<FpsCounter>();
-            statistics.Add<GameWatcher>(w =>
-            {
-                w.SessionWatcher = sessionWatcher;
-                w.FpsCounter = fpsCounter;
-            });
-            statistics.Add<ChangeSettingsWatcher>();
+            localizator = Localization();
+            localizator.gameObject.Add<LocalizatorBridge>(b => b.Localizator = localizator);
+            Statistics().Add<ChangeSettingsWatcher>();
 
             soundController = Obj("SoundController").Add<SoundController>();
 
             gameController = Obj("GameController").Add<GameController>();
 
-            var network = Obj("NetworkGameController");
-            var motionController = network.Add<NetworkMotionController>();
-            networkGameController = network.Add<NetworkGameControllerBehaviour>(n =>
-            {
-                n.MotionController = motionController;
-                n.SoundController = soundController;
-            });
-            motionController.GameController = networkGameController;
+            networkGameController = NetworkControllers();
+            networkGameController.SoundController = soundController;
 
             touchpad = Obj("Touchpad").Add<OVRTouchpadSimpleHelper>();
             Obj("EventSystem").Add<LookInputModule>();
@@ -110,14 +90,54 @@ namespace Host
             networkGameController.MyCounter = gameController.FirstPlayerText;
             networkGameController.RivalCounter = gameController.SecondPlayerText;
 
-            var messageText = Label("Messages", canvas);
+            Messages(canvas);
+
+            Menus();
+        }
+
+        /// <summary>The network game's controller and its motion controller, linked both ways (the air hockey scene's too).</summary>
+        internal static NetworkGameControllerBehaviour NetworkControllers()
+        {
+            var network = Obj("NetworkGameController");
+            var motionController = network.Add<NetworkMotionController>();
+            var controller = network.Add<NetworkGameControllerBehaviour>(n => n.MotionController = motionController);
+            motionController.GameController = controller;
+            return controller;
+        }
+
+        /// <summary>The Systems object with the localization (the air hockey scene's LAN layer holds it too).</summary>
+        internal static Localizator Localization()
+        {
+            return Obj("Systems").Add<Localizator>(l =>
+            {
+                l.XmlTextAsset = Resources.Load<TextAsset>("Localization");
+                l.DefaultLanguage = "english";
+            });
+        }
+
+        /// <summary>The analytics watchers of the session, the frame rate and the games.</summary>
+        internal static GameObject Statistics()
+        {
+            var statistics = Obj("Statistics");
+            var sessionWatcher = statistics.Add<SessionWatcher>();
+            var fpsCounter = statistics.Add<FpsCounter>();
+            statistics.Add<GameWatcher>(w =>
+            {
+                w.SessionWatcher = sessionWatcher;
+                w.FpsCounter = fpsCounter;
+            });
+            return statistics;
+        }
+
+        /// <summary>The messages text on the canvas (countdown, win or lose, disconnect), localized.</summary>
+        internal static void Messages(GameObject parent)
+        {
+            var messageText = Label("Messages", parent);
             messageText.gameObject.Add<MessagesController>(m =>
             {
                 m.Text = messageText;
                 m.LocalizedText = messageText.gameObject.Add<LocalizedText>();
             });
-
-            Menus();
         }
 
         /// <summary>The main menu's holder with New Game, and the one dialog the menus share.</summary>
