@@ -16,13 +16,6 @@ namespace UnityEngine
             set => m_ColorKeys = TimeKeys.Sorted(value, k => k.time);
         }
 
-        // Kept sorted by time.
-        public GradientAlphaKey[] alphaKeys
-        {
-            get => (GradientAlphaKey[])m_AlphaKeys.Clone();
-            set => m_AlphaKeys = TimeKeys.Sorted(value, k => k.time);
-        }
-
         // Colour from the colour keys, alpha from the alpha keys; clamped to the first/last key outside them.
         public Color Evaluate(float time)
         {
