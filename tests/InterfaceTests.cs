@@ -359,7 +359,7 @@ namespace Tests
                 var result = Analytics.Sent.Single(e => e.Key == "gameResult").Value;
                 Assert.Equal("0", result["playerCount"]);
                 Assert.Equal("Begginer", result["difficulty"]);
-                Assert.EndsWith(" FPS", (string)result["averageFPS"]);
+                Assert.InRange(float.Parse(((string)result["averageFPS"]).Replace(" FPS", ""), System.Globalization.CultureInfo.InvariantCulture), 58f, 62f);
                 Assert.Matches(@"^\d+ s$", (string)result["duration"]);
             }
         }

@@ -188,6 +188,8 @@ namespace Tests
                 // The match ends on both sides, back at the menu, without a disconnect message.
                 Until(() => a.Saw("show Canvas/MenuButtons/FindPlayersButton: active") && b.Saw("show Canvas/MenuButtons/FindPlayersButton: active"), (a, "show FindPlayersButton"), (b, "show FindPlayersButton"));
                 Assert.False(a.Saw(Localized("disconnect_with_player")) || b.Saw(Localized("disconnect_with_player")));
+                Assert.Equal(1, a.Count("analytics: gameResult"));
+                Assert.Equal(1, b.Count("analytics: gameResult"));
             }
         }
 

@@ -180,12 +180,20 @@ namespace Tests
                 Assert.True(scene.Printed("analytics: gameResult"));
                 Assert.True(Scene.Find("Dialog").activeSelf);
                 Assert.Equal("play_new_game_offering", Scene.Get<AdvancedUI.Localization.LocalizedText>("Message").Key);
-                scene.Run("wait 3.1");
+                var menuTracks = scene.Lines.Count(l => l.EndsWith(" on MenuMusic"));
+                // Yes before the menu comes back (3 s after the end): the new countdown runs on. No: the menu opens.
+                scene.Run(playerWins ? "wait 1\nclick YesButton\nwait 3.5" : "wait 3.1\nclick NoButton\nwait 2.5");
                 Assert.True(scene.Printed(playerWins ? "sound win on EndGameMusic" : "sound lose on EndGameMusic"));
+                if (playerWins)
+                {
+                    Assert.Equal(GameStatus.GameStarting, Game.CurrentStatus);
+                    Assert.True(Scene.Find("Messages").activeSelf);
+                    Assert.Equal("0:0", Score);
+                    return;
+                }
                 Assert.Equal(GameStatus.Menu, Game.CurrentStatus);
-                scene.Run("click YesButton\nwait 0.1");
-                Assert.Equal(GameStatus.GameStarting, Game.CurrentStatus);
-                Assert.Equal("0:0", Score);
+                Assert.Equal("Menu", Scene.Get<BackMusicMixer>("BackMusic").Mixer.currentSnapshot.name);
+                Assert.Equal(menuTracks + 1, scene.Lines.Count(l => l.EndsWith(" on MenuMusic")));
             }
         }
 
@@ -343,8 +351,17 @@ namespace Tests
                 Assert.Equal(baseScale, Time.timeScale, 4);
                 scene.Run("back\nwait 0.5\nclick YesButton\nwait 0.5");
                 Assert.Equal(1f, Time.timeScale);
+                // The next game starts again from the level's scale.
+                scene.Run("click NewGameButton\nwait 4.2");
+                Assert.Equal(baseScale, Time.timeScale, 4);
+                scene.Run("back\nwait 0.5\nclick YesButton\nwait 0.5");
                 scene.Run("enter GameSettingsButton\nwait 1\nclick LanGameItem\nexit\nwait 0.5");
                 Assert.True(Settings.IsMultiPlayer);
+                Assert.Equal(0.8f, Time.timeScale, 4);
+                // A network game ends (1) and the next is about to start: the multiplayer scale again.
+                var network = Ru.Mirefen.AirhockeyVR.Networking.GameController.NetworkGameControllerBehaviour.Instance;
+                network.OnGameFinish.Invoke(PlayerType.Player1);
+                network.OnPreGameStart.Invoke();
                 Assert.Equal(0.8f, Time.timeScale, 4);
             }
         }

@@ -47,6 +47,8 @@ namespace Ru.Mirefen.AirhockeyVR
 
         public void StartNewGame()
         {
+            CancelInvoke("DefferedReset");
+
             ResetCount();
 
             CurrentStatus = GameStatus.GameStarting;

@@ -63,6 +63,10 @@ namespace Ru.Mirefen.AirhockeyVR
             {
                 gameController.ResumeGame();
             }
+            else if (DialogController.IsNewGameOfferingDialog(dialog))
+            {
+                gameController.ProvokeOnMenuEvent();
+            }
         }
 
         public void OnCancel(MenuDialog dialog)

@@ -11,6 +11,7 @@ namespace Ru.Mirefen.PingPongVR
         private void Start()
         {
             Settings.OnGameTypeChange.AddListener(Apply);
+            GameControllerTool.SubscribeToNetworkGameController(onPreGameStart: Apply);
             Apply();
         }
 

@@ -17,6 +17,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
             targetZone = GetComponent<RacketBotController>().ZoneOnPlayerHalf;
             ApplyBotLevel();
             Settings.OnCurrentLevelBotChange.AddListener(ApplyBotLevel);
+            GameControllerTool.SubscribeToGameController(onPreGameStart: ApplyBotLevel);
         }
 
         void ApplyBotLevel() {

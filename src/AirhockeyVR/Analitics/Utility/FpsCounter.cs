@@ -83,7 +83,7 @@ namespace Ru.Mirefen.AirhockeyVR.Analitics.Utility
             if (Run)
             {
                 ++frameCount;
-                accumulatedDeltaTime += Time.deltaTime;
+                accumulatedDeltaTime += Time.unscaledDeltaTime;
                 // With UpdateRate 1, 72 frames over 1.01 s give about 71.3 FPS, and 0.01 s carries
                 // into the next window; an UpdateRate of zero never samples.
                 if (accumulatedDeltaTime > 1.0 / UpdateRate)

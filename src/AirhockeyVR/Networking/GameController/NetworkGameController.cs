@@ -136,6 +136,7 @@ namespace Ru.Mirefen.AirhockeyVR.Networking.GameController {
 
             if (CheckIfHasWinner(myCount, rivalCount, out var goaledPlayerData)) {
                 DoGameEnding(goaledPlayerData.Player == CurrentPlayerType ? "you_are_win" : "you_are_lose", goaledPlayerData.Player);
+                SendGameResult();
             }
         }
 
