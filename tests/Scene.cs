@@ -18,10 +18,10 @@ namespace Tests
         public readonly string PrefsPath;
         private readonly HostSession host;
 
-        public Scene(string scene = "game", string prefsPath = null)
+        public Scene(string scene = "game", string prefsPath = null, bool editMode = false)
         {
             PrefsPath = prefsPath ?? Path.GetTempFileName();
-            host = new HostSession(scene, Lines.Add, true, PrefsPath);
+            host = new HostSession(scene, Lines.Add, true, PrefsPath, editMode);
         }
 
         /// <summary>Runs host commands, one a line.</summary>

@@ -210,55 +210,30 @@ namespace Tests
             }
         }
 
-        /// <summary>A body 1 m up aimed at a point on a floor, with a wall behind it, and the preview's renderer.</summary>
-        private static Test Launcher(Vector3 finish, float force)
-        {
-            var o = new GameObject("ProjectileTest");
-            var body = new GameObject("Body").AddComponent<Rigidbody>();
-            body.position = new Vector3(0f, 1f, 0f);
-            var target = new GameObject("Finish").transform;
-            target.position = finish;
-            var test = o.AddComponent<Test>();
-            test.TargetBody = body;
-            test.FinishPoint = target;
-            test.ForceFactor = force;
-            test.BounceCount = 2;
-            test.AnglesResultRenderer = o.AddComponent<AnglesResultRenderer>();
-            test.Rects = new[]
-            {
-                new Rect3D { Position = Vector3.zero, Rotation = Quaternion.Euler(90f, 0f, 0f), Size = new Vector2(10f, 10f) },
-                new Rect3D { Position = new Vector3(3f, 1f, 0f), Rotation = Quaternion.Euler(0f, 90f, 0f), Size = new Vector2(10f, 10f) },
-            };
-            return test;
-        }
-
         [Fact]
-        public void ProjectilePreviewFindsTheAnglesAndPredictsBounces()
+        public void ProjectilePreviewDrawsThePathInTheEditorAndTheButtonLaunchesTheBody()
         {
-            using (var scene = new Scene("airhockey"))
+            // In the editor: the path from the body off the floor at the finish point to the wall behind it.
+            using (var scene = new Scene("airhockey", editMode: true).Run("wait 0.05\nshow ProjectilePreview"))
             {
-                var test = Launcher(new Vector3(2f, 0f, 0f), 6f);
+                var test = Get<Test>("ProjectilePreview");
+                var line = Get<LineRenderer>("ProjectilePreview/Line");
+                var path = Enumerable.Range(0, line.positionCount).Select(line.GetPosition).ToArray();
+                Assert.Equal(test.TargetBody.position, path[0]);
+                Assert.Contains(path, p => Vector3.Distance(p, test.FinishPoint.position) < 0.01f);
+                Assert.Equal(5f, path.Last().x, 3);
+                Assert.True(scene.Printed("line ProjectilePreview/Line: " + path.Length + " points"));
+                Near(ProjectileMotionHelper.RotateVectorOnXOYAxis(test.FinishPoint.position), Find("Rotated").transform.position);
+                Assert.Contains(scene.Lines, l => l.StartsWith("4 4 "));
+                Assert.True(test.TargetBody.IsSleeping());
+            }
+
+            // In play, the button launches the body, which falls through the finish point.
+            using (var scene = new Scene("airhockey").Run("call ProjectilePreview Test.ClickOnButton"))
+            {
+                var test = Get<Test>("ProjectilePreview");
+                Assert.Equal(0, Get<LineRenderer>("ProjectilePreview/Line").positionCount);
                 var angles = AnglesFinder.FindRequiredAngle(test.TargetBody.position, test.FinishPoint.position, test.ForceFactor);
-                Assert.True(angles.IsValid);
-
-                // The preview, as the component draws it in the editor: the path off the floor to the wall.
-                foreach (var rect in test.Rects)
-                {
-                    rect.Recalculate();
-                }
-                var velocity = ProjectileMotionHelper.Calculate3DVelocity(angles.FirstRotation.Angles, test.ForceFactor);
-                var path = ProjectilePredictor.PredictWithEndOnBounce(test.TargetBody.position, velocity, test.Rects.Cast<Ru.Mirefen.Utility.Math.Raycast.IRaycastable>().ToArray(),
-                                                                      test.PredictTime, test.DeltaTime, test.BounceCount);
-                Assert.Equal(2, path.BounceCount);
-                Assert.Contains(path.WayPoints, p => Vector3.Distance(p, test.FinishPoint.position) < 0.01f);
-                Assert.Equal(3f, path.EndPosition.x, 3);
-                test.AnglesResultRenderer.Render(path.WayPoints);
-                var line = test.GetComponentInChildren<LineRenderer>();
-                Assert.Equal(path.WayPoints, Enumerable.Range(0, line.positionCount).Select(line.GetPosition));
-
-                // In play, the button launches the body, which falls through the finish point.
-                scene.Run("wait 0.05");
-                test.ClickOnButton();
                 Near(angles.FirstRotation.Velocity, test.TargetBody.velocity);
                 var closest = float.MaxValue;
                 for (var i = 0; i < 60; i++)
@@ -267,27 +242,20 @@ namespace Tests
                     closest = Math.Min(closest, Vector3.Distance(test.FinishPoint.position, test.TargetBody.position));
                 }
                 Assert.True(closest < 0.1f, "closest " + closest);
-
-                var rotate = new GameObject("Rotate").AddComponent<RotateVectorOnXOYAxisTest>();
-                rotate.Target = test.FinishPoint;
-                rotate.Rotated = new GameObject("Rotated").transform;
-                scene.Run("wait 0.02");
-                Near(ProjectileMotionHelper.RotateVectorOnXOYAxis(test.FinishPoint.position), rotate.Rotated.position);
-                Assert.Contains(scene.Lines, l => l.StartsWith("2 2 "));
             }
         }
 
         [Fact]
         public void UnreachableTargetsGiveNoAnglesAndNoLines()
         {
-            using (var scene = new Scene("airhockey"))
+            using (new Scene("airhockey"))
             {
-                var test = Launcher(new Vector3(20f, 0f, 0f), 6f);
-                scene.Run("wait 0.05");
+                var test = Get<Test>("ProjectilePreview");
+                test.FinishPoint.position = new Vector3(22f, 0f, 0f);
                 test.ClickOnButton();
                 Assert.True(test.TargetBody.IsSleeping());
 
-                var results = AnglesFinder.FindRequiredAngle(test.TargetBody.position, new Vector3(5f, 0f, 0f), new Vector2(2f, 12f), 2f);
+                var results = AnglesFinder.FindRequiredAngle(test.TargetBody.position, new Vector3(7f, 0f, 0f), new Vector2(2f, 12f), 2f);
                 test.AnglesResultRenderer.Render(1f, 0.125f, results);
                 var valid = results.Count(r => r.IsValid);
                 Assert.InRange(valid, 1, results.Length - 1);

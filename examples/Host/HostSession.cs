@@ -26,15 +26,22 @@ namespace Host
         private readonly bool fast;
         private readonly List<GameObject> hovered = new List<GameObject>();
 
+        /// <summary>What each text on screen was last printed with.</summary>
+        private readonly Dictionary<Text, string> onScreen = new Dictionary<Text, string>();
+
         public bool QuitRequested { get; private set; }
 
-        /// <summary>Builds and loads the scene: a new play session, as the engine starts one (the scripts' static state starts afresh).</summary>
-        public HostSession(string scene, Action<string> output, bool fast = true, string prefsPath = null)
+        /// <summary>
+        /// Builds and loads the scene and runs its first frame: a new play session, as the engine starts one (the
+        /// scripts' static state starts afresh), or the editor outside play mode when editMode is set.
+        /// </summary>
+        public HostSession(string scene, Action<string> output, bool fast = true, string prefsPath = null, bool editMode = false)
         {
             this.output = output;
             this.fast = fast;
             ResetScriptStatics();
             Engine.Reset();
+            Engine.EditMode = editMode;
             PlayerPrefs.FilePath = prefsPath;
             Debug.Handler = (type, message) => output(type == LogType.Log ? message : type + ": " + message);
             Text.TextChanged += OnTextChanged;
@@ -49,6 +56,7 @@ namespace Host
                 GameScene.Build();
             }
             Engine.LoadScene();
+            Frames(1);
         }
 
         /// <summary>Stops printing for this session, so that the next one starts clean.</summary>
@@ -63,7 +71,30 @@ namespace Host
         {
             if (text.gameObject.activeInHierarchy)
             {
-                output("text " + PathOf(text.gameObject) + ": " + text.text);
+                Print(text);
+            }
+        }
+
+        private void Print(Text text)
+        {
+            onScreen[text] = text.text;
+            output("text " + PathOf(text.gameObject) + ": " + text.text);
+        }
+
+        /// <summary>Prints the texts that came on screen with a text set while they were hidden.</summary>
+        private void PrintShownTexts()
+        {
+            foreach (var text in Engine.GameObjects.Select(o => o.GetComponent<Text>()).Where(t => t != null))
+            {
+                string shown;
+                if (!text.gameObject.activeInHierarchy)
+                {
+                    onScreen.Remove(text);
+                }
+                else if ((onScreen.TryGetValue(text, out shown) ? shown : "") != text.text)
+                {
+                    Print(text);
+                }
             }
         }
 
@@ -95,6 +126,7 @@ namespace Host
             {
                 var started = DateTime.UtcNow;
                 Engine.Step(FrameTime);
+                PrintShownTexts();
                 if (!fast)
                 {
                     var left = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - started);
@@ -135,8 +167,13 @@ namespace Host
             try
             {
                 Execute(words[0], words.Skip(1).ToArray());
+                PrintShownTexts();
             }
-            catch (Exception e) when (!(e is TargetInvocationException))
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            catch (Exception e)
             {
                 output("! " + line.Trim() + ": " + e.Message);
             }
@@ -374,6 +411,10 @@ namespace Host
             foreach (var image in target.GetComponentsInChildren<Image>().Where(i => i.sprite != null))
             {
                 output("  image " + PathOf(image.gameObject) + ": " + image.sprite.name);
+            }
+            foreach (var line in target.GetComponentsInChildren<LineRenderer>().Where(l => l.positionCount > 0))
+            {
+                output("  line " + PathOf(line.gameObject) + ": " + line.positionCount + " points from " + line.GetPosition(0) + " to " + line.GetPosition(line.positionCount - 1));
             }
         }
 

@@ -1,5 +1,5 @@
 // Starts the example host: dotnet run --project examples/Host -- [--scene game|airhockey] [--fast]
-// [--prefs FILE] [--address 127.0.0.x] [--broadcast 127.0.0.x,127.0.0.y] [--device NAME] [script]
+// [--edit] [--prefs FILE] [--address 127.0.0.x] [--broadcast 127.0.0.x,127.0.0.y] [--device NAME] [script]
 // Commands come from the script file, or from standard input when none is given.
 using System;
 using System.IO;
@@ -14,6 +14,7 @@ namespace Host
         {
             var scene = "game";
             var fast = false;
+            var edit = false;
             var prefs = "playerprefs.txt";
             string script = null;
             for (var i = 0; i < args.Length; i++)
@@ -25,6 +26,9 @@ namespace Host
                         break;
                     case "--fast":
                         fast = true;
+                        break;
+                    case "--edit":
+                        edit = true;
                         break;
                     case "--prefs":
                         prefs = args[++i];
@@ -43,7 +47,7 @@ namespace Host
                         break;
                 }
             }
-            var session = new HostSession(scene, line => Console.WriteLine(line), fast, prefs);
+            var session = new HostSession(scene, line => Console.WriteLine(line), fast, prefs, edit);
             var input = script != null ? new StreamReader(script) : Console.In;
             string command;
             while (!session.QuitRequested && (command = input.ReadLine()) != null)

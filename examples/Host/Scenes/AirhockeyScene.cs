@@ -1,6 +1,7 @@
 // The air hockey scene ("airhockey"), built in code as the scene file would hold it: the table with
 // its walls and gates, the puck, the players made from their prefabs with their colours and
-// counters, the bot levels, the game controllers, the debug overlay and tools, and spruces around.
+// counters, the bot levels, the game controllers, the debug overlay and tools, spruces around, and the
+// projectile preview beside the table.
 // Its network layer follows the game type the player chose (PlayerPrefs): single player holds the
 // older socket client and server with its debugger; multiplayer holds the LAN lobby, searching for a
 // random game at once (the LAN transport and the socket layer can't share the process's events).
@@ -14,6 +15,7 @@ using Ru.Mirefen.ProjectileMotionPlugin.Test;
 using Ru.Mirefen.SocketMessaging.Test;
 using Ru.Mirefen.SocketMessaging.Tools;
 using Ru.Mirefen.Tools;
+using Ru.Mirefen.Utility.Math;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
@@ -82,6 +84,7 @@ namespace Host
             }
             DebugTools(debugCanvas);
             Spruces();
+            ProjectilePreview();
         }
 
         private static BotLevelController.LevelInfo Level(float speed, float pushSpeed, float nearest, float push)
@@ -264,6 +267,40 @@ namespace Host
             {
                 v.TargetRigidBody = washer.GetComponent<Rigidbody>();
                 v.enabled = false;
+            });
+        }
+
+        /// <summary>
+        /// The projectile preview beside the table: a body 1 m up aimed at a point on the floor 2 m away, the floor and
+        /// a wall 1 m behind the point as the rectangles its path bounces off, the renderer's line, and the rotation
+        /// test on the finish point. In the editor (--edit) the preview draws the path; in play its button
+        /// (Test.ClickOnButton) launches the body.
+        /// </summary>
+        private static void ProjectilePreview()
+        {
+            var preview = Obj("ProjectilePreview", (Transform)null, new Vector3(2f, 0f, 0f));
+            var body = Obj("Body", preview, new Vector3(0f, 1f, 0f)).Add<Rigidbody>();
+            var finish = Obj("Finish", preview, new Vector3(2f, 0f, 0f)).transform;
+            Obj("Line", preview).Add<LineRenderer>();
+            var renderer = preview.Add<AnglesResultRenderer>(r => r.LineRenderMaterial = new Material(Shader.Find("Standard")));
+            preview.Add<Test>(t =>
+            {
+                t.TargetBody = body;
+                t.FinishPoint = finish;
+                t.AnglesResultRenderer = renderer;
+                t.ForceFactor = 6f;
+                t.BounceCount = 2;
+                t.Rects = new[]
+                {
+                    new Rect3D { Position = new Vector3(4f, 0f, 0f), Rotation = Quaternion.Euler(90f, 0f, 0f), Size = new Vector2(10f, 10f) },
+                    new Rect3D { Position = new Vector3(5f, 1f, 0f), Rotation = Quaternion.Euler(0f, 90f, 0f), Size = new Vector2(10f, 10f) },
+                };
+            });
+            var rotated = Obj("Rotated", preview);
+            preview.Add<RotateVectorOnXOYAxisTest>(r =>
+            {
+                r.Target = finish;
+                r.Rotated = rotated.transform;
             });
         }
 

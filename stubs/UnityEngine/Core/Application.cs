@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public static bool isPlaying
         {
-            get { return true; }
+            get { return !Engine.EditMode; }
         }
 
         /// <summary>The project's Assets folder; here the folder the program runs in.</summary>

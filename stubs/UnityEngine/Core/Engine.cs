@@ -22,6 +22,9 @@ namespace UnityEngine.StandIn
         /// <summary>While false the host is building the scene and Awake waits for LoadScene.</summary>
         public static bool Loaded { get; private set; }
 
+        /// <summary>The editor outside play mode: only [ExecuteInEditMode] behaviours get messages and no physics runs.</summary>
+        public static bool EditMode { get; set; }
+
         /// <summary>Run by the physics stand-in after each fixed step's FixedUpdate.</summary>
         public static event Action<float> PhysicsStep = dt => { };
 
@@ -56,6 +59,7 @@ namespace UnityEngine.StandIn
             Screen.SetResolution(1920, 1080, true);
             fixedAccumulator = 0f;
             Loaded = false;
+            EditMode = false;
             ResetRequested();
         }
 
@@ -270,7 +274,7 @@ namespace UnityEngine.StandIn
             Time.Advance(deltaTime);
             StartPending();
             fixedAccumulator += Time.deltaTime;
-            while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+            while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f && !EditMode)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.InFixedStep(true);
@@ -328,7 +332,7 @@ namespace UnityEngine.StandIn
         public static bool Send(Behaviour target, string name, object value)
         {
             var method = Find(target.GetType(), name);
-            if (method == null)
+            if (method == null || Engine.EditMode && !target.GetType().IsDefined(typeof(ExecuteInEditMode), true))
             {
                 return false;
             }
