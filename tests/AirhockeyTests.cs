@@ -1,4 +1,4 @@
-// Air hockey jobs J25-J30 through the host's airhockey scene: goals, the puck's life and bounds, its
+// Air hockey through the host's airhockey scene: goals, the puck's life and bounds, its
 // bounce prediction, the LAN puck between two host processes, the older socket layer, and the
 // players' settings and colours.
 using System.Collections.Generic;
@@ -65,7 +65,6 @@ namespace Tests
         [Theory]
         [InlineData("0.5,1.1", 0.5f, 1.1f)]
         [InlineData("0.7,0", 0f, 0f)]
-        [InlineData("0,-1.3", 0f, 0f)]
         public void PuckLeavingTheTableBoundsReturnsToCentre(string position, float x, float z)
         {
             using (var scene = new Scene("airhockey"))

@@ -127,12 +127,6 @@ namespace Tests
             return new Vector3(v[0], v[1], v[2]);
         }
 
-        public void Kill()
-        {
-            process.Kill(true);
-            process.WaitForExit();
-        }
-
         private void Add(string line)
         {
             if (line == null)

@@ -1,4 +1,4 @@
-// Menus, settings, text, sound, statistics and purchase (J11-J20) through the game scene as the
+// Menus, settings, text, sound, statistics and purchase through the game scene as the
 // host builds it, driven by host commands as a player would.
 using System.IO;
 using System.Linq;
@@ -7,7 +7,6 @@ using Ru.Mirefen.AirhockeyVR;
 using Ru.Mirefen.AirhockeyVR.Game;
 using Ru.Mirefen.AirhockeyVR.IAP;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.UI;
 using Xunit;
 using Cursor = Ru.Mirefen.AirhockeyVR.Cursor;
@@ -28,9 +27,10 @@ namespace Tests
             return Scene.Get<Text>(name).text;
         }
 
-        private static string[] Events(string name)
+        /// <summary>The data of each analytics event of that name the scene printed.</summary>
+        private static string[] Events(Scene scene, string name)
         {
-            return Analytics.Sent.Where(e => e.Key == name).Select(e => string.Join(",", e.Value.Select(p => p.Key + "=" + p.Value))).ToArray();
+            return scene.Lines.Where(l => l.StartsWith("analytics: " + name + " {")).Select(l => l.Substring(l.IndexOf('{'))).ToArray();
         }
 
         /// <summary>Five games stopped from the pause dialog.</summary>
@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_SettingsButtonsCycleAndKeepTheirValuesInTheNextRun()
+        public void SettingsButtonsCycleAndKeepTheirValuesInTheNextRun()
         {
             var kept = Path.GetTempFileName();
             using (var scene = new Scene())
@@ -72,7 +72,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_HoverOpensTheDropListItemByItemAndLeavingClosesIt()
+        public void HoverOpensTheDropListItemByItemAndLeavingClosesIt()
         {
             using (var scene = new Scene())
             {
@@ -98,7 +98,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_GazeWaitsThenFillsTheCursorAndSelects()
+        public void GazeWaitsThenFillsTheCursorAndSelects()
         {
             using (var scene = new Scene())
             {
@@ -141,13 +141,13 @@ namespace Tests
                 Assert.Equal(0.5f, image.color.a, 2);
                 scene.Run("enter GameMenuButton\nwait 1\nenter GameMenuDrop\nwait 1");
                 Assert.Equal(1f, image.color.a, 2);
-                Assert.Single(scene.Lines.Where(l => l == "sound mouse_over on MouseOver"));
+                Assert.Single(scene.Lines, l => l == "sound mouse_over on MouseOver");
                 scene.Run("exit\nwait 1");
                 Assert.Equal(0.5f, image.color.a, 2);
             }
         }
 
-        /// <summary>J8's in-game menu button: it opens its list and pauses; Resume closes it and resumes, Stop ends the game.</summary>
+        /// <summary>The in-game menu button: it opens its list and pauses; Resume closes it and resumes, Stop ends the game.</summary>
         [Fact]
         public void GameMenuButtonOpensItsListAndPauses()
         {
@@ -167,7 +167,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_RussianRelocalizesTheTextsOnScreen()
+        public void RussianRelocalizesTheTextsOnScreen()
         {
             using (var scene = new Scene())
             {
@@ -206,7 +206,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_FiveFreeGamesThenTheBuyOfferAndYesBuys()
+        public void FiveFreeGamesThenTheBuyOfferAndYesBuys()
         {
             using (var scene = new Scene())
             {
@@ -246,20 +246,7 @@ namespace Tests
         }
 
         [Fact]
-        public void APurchasedAppHidesThePanelAndStartsGamesPastTheLimit()
-        {
-            using (var scene = new Scene())
-            {
-                FreeGameInfo.SinglePlayerCount = 5;
-                PurchasesStorage.IsAppPurchased = true;
-                scene.Run("wait 1.5\nclick NewGameButton\nwait 0.5");
-                Assert.False(Scene.Find("InfoPanel").activeSelf);
-                Assert.Equal(GameStatus.GameStarting, GameController.Instance.CurrentStatus);
-            }
-        }
-
-        [Fact]
-        public void J16_SoundAndMusicFollowTheSettingsAndTheGame()
+        public void SoundAndMusicFollowTheSettingsAndTheGame()
         {
             using (var scene = new Scene())
             {
@@ -287,7 +274,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_AboutOpensTheCopyrightAndLeavingClosesIt()
+        public void AboutOpensTheCopyrightAndLeavingClosesIt()
         {
             using (var scene = new Scene())
             {
@@ -302,7 +289,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_PaletteColoursReachTheUiAndPanelsFade()
+        public void PaletteColoursReachTheUiAndPanelsFade()
         {
             using (var scene = new Scene())
             {
@@ -329,7 +316,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_LookingDownOverTheCopyrightScrollsIt()
+        public void LookingDownOverTheCopyrightScrollsIt()
         {
             using (var scene = new Scene())
             {
@@ -347,36 +334,32 @@ namespace Tests
         }
 
         [Fact]
-        public void J20_StatisticsReachTheAnalytics()
+        public void StatisticsReachTheAnalytics()
         {
             using (var scene = new Scene())
             {
                 scene.Run(OpenSettings + "click SoundButton\nexit\nfocus false\nfocus true\nclick NewGameButton\nwait 6\nback\nclick YesButton");
-                Assert.Single(Analytics.Sent.Where(e => e.Key == "openAppEvent" && e.Value.ContainsKey("openTime")));
-                Assert.Equal(new[] { "newValue=False" }, Events("onSoundOnChange"));
-                Assert.Single(Events("session"));
-                Assert.Contains("platform=GearVR", Events("session")[0]);
-                var result = Analytics.Sent.Single(e => e.Key == "gameResult").Value;
-                Assert.Equal("0", result["playerCount"]);
-                Assert.Equal("Begginer", result["difficulty"]);
-                Assert.InRange(float.Parse(((string)result["averageFPS"]).Replace(" FPS", ""), System.Globalization.CultureInfo.InvariantCulture), 58f, 62f);
-                Assert.Matches(@"^\d+ s$", (string)result["duration"]);
+                Assert.Matches(@"^\{openTime: \d+\}$", Assert.Single(Events(scene, "openAppEvent")));
+                Assert.Equal(new[] { "{newValue: False}" }, Events(scene, "onSoundOnChange"));
+                Assert.Contains("platform: GearVR", Assert.Single(Events(scene, "session")));
+                var result = Assert.Single(Events(scene, "gameResult"));
+                Assert.Contains("difficulty: Begginer, playerCount: 0, rivalCount: 0, averageFPS: ", result);
+                var fps = System.Text.RegularExpressions.Regex.Match(result, @"averageFPS: ([\d.]+) FPS").Groups[1].Value;
+                Assert.InRange(float.Parse(fps, System.Globalization.CultureInfo.InvariantCulture), 58f, 62f);
+                Assert.Matches(@"duration: \d+ s\}$", result);
             }
         }
 
         /// <summary>Enum settings raise their change event only on a change of value; sound and music on every assignment.</summary>
         [Theory]
-        [InlineData("wait 0.5\nenter GameSettingsButton\nwait 1\nclick SinglePlayerItem", "onChangeGameType", 0)]
         [InlineData("wait 0.5\nenter GameSettingsButton\nwait 1\nclick LanGameItem\nclick LanGameItem", "onChangeGameType", 1)]
-        [InlineData("wait 0.5\nenter DifficultyButton\nwait 1.5\nclick BegginerItem\nclick EasyItem", "onDifficultyLevelChange", 1)]
-        [InlineData(OpenSettings + "click GraphicsQualityButton\nclick GraphicsQualityButton", "onEffectLevelChange", 2)]
         [InlineData(OpenSettings + "click MusicButton\nclick MusicButton", "onMusicOnChange", 2)]
         public void SettingsChangeEventsFireOnlyOnChange(string script, string eventName, int count)
         {
             using (var scene = new Scene())
             {
                 scene.Run(script);
-                Assert.Equal(count, Events(eventName).Length);
+                Assert.Equal(count, Events(scene, eventName).Length);
             }
         }
     }

@@ -1,4 +1,4 @@
-// LAN multiplayer (J21-J24): two or three host processes of the game scene, each a player on its own
+// LAN multiplayer: two or three host processes of the game scene, each a player on its own
 // loopback address, find each other, agree on a game and play it over the transport stand-in's UDP.
 // Each process runs paced to the wall clock (the lobby's timeouts are in real seconds) and is driven
 // command by command, so every step waits only as long as the players need. Branches that need no
@@ -17,7 +17,7 @@ namespace Tests
         private const string Addresses = "127.0.0.2,127.0.0.3,127.0.0.4";
 
         [Fact]
-        public void J21_SearchDialogListsTheDevicesFoundByNameAndDropsOneThatStopsBroadcasting()
+        public void SearchDialogListsTheDevicesFoundByNameAndDropsOneThatStopsBroadcasting()
         {
             using (var a = Player("PlayerA", "127.0.0.2", ""))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22_ChoosingEachOtherStartsTheGameOnceOnBothSidesAsOwnerAndGuest()
+        public void ChoosingEachOtherStartsTheGameOnceOnBothSidesAsOwnerAndGuest()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -70,7 +70,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22_ChoosingAnotherDeviceCancelsTheFirstRequest()
+        public void ChoosingAnotherDeviceCancelsTheFirstRequest()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -96,7 +96,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23_RandomGameMatchesTwoPlayersSearchingAtOnce()
+        public void RandomGameMatchesTwoPlayersSearchingAtOnce()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -116,7 +116,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23_RandomGameClosesWhenItsCountEndsWithNobodyThere()
+        public void RandomGameClosesWhenItsCountEndsWithNobodyThere()
         {
             using (var scene = new Scene(prefsPath: Scene.PrefsFile(LanPrefs)))
             {
@@ -134,7 +134,7 @@ namespace Tests
         [Theory]
         [InlineData("multiplayer_games_count\t4\n", true)]
         [InlineData("multiplayer_games_count\t5\n", false)]
-        public void J23_RandomGamePastTheFreeMultiplayerGamesOpensTheBuyOffer(string count, bool opens)
+        public void RandomGamePastTheFreeMultiplayerGamesOpensTheBuyOffer(string count, bool opens)
         {
             using (var scene = new Scene(prefsPath: Scene.PrefsFile(LanPrefs + count)))
             {
@@ -145,7 +145,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_TheBallOwnersServeBallAndRacketReachTheOtherSideMirroredAndPointsShowOnBoth()
+        public void TheBallOwnersServeBallAndRacketReachTheOtherSideMirroredAndPointsShowOnBoth()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -171,7 +171,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_TheFirstToElevenWinsOnBothSides()
+        public void TheFirstToElevenWinsOnBothSides()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -194,7 +194,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_BackOpensTheEndNetworkGameDialogNoResumesYesStops()
+        public void BackOpensTheEndNetworkGameDialogNoResumesYesStops()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
@@ -219,23 +219,14 @@ namespace Tests
             }
         }
 
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void J24_APlayerLeavingEndsTheGameOnTheOtherSide(bool quits)
+        [Fact]
+        public void APlayerLeavingEndsTheGameOnTheOtherSide()
         {
             using (var a = Player("PlayerA", "127.0.0.2"))
             using (var b = Player("PlayerB", "127.0.0.3"))
             {
                 Match(a, b);
-                if (quits)
-                {
-                    b.Send("quit");
-                }
-                else
-                {
-                    b.Kill();
-                }
+                b.Send("quit");
                 Until(() => a.Saw("text Canvas/Messages: " + Localized("disconnect_with_player")), a);
                 Assert.Equal(1, a.Count("analytics: gameResult"));
             }

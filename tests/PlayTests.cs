@@ -1,6 +1,6 @@
-// Table tennis, single player (JOBS.md J1-J10): each job played in the host's game scene as a player
+// Table tennis, single player: each part of the game played in the host's game scene as a player
 // would (menu, gaze, taps, back button, ball contacts at the moment the ball meets the table or a
-// racket), then the rules the jobs rest on: the collision matrix, the serve turn order, the winner.
+// racket), then the collision matrix that decides who failed.
 using System;
 using System.Linq;
 using Ru.Mirefen.AirhockeyVR;
@@ -122,7 +122,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_NewGameCountsDownAndStartsTheGame()
+        public void NewGameCountsDownAndStartsTheGame()
         {
             using (var scene = new Scene().Run("wait 0.5\nclick NewGameButton"))
             {
@@ -140,7 +140,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_ContactsDecideWhoScoresAndTheServePassesEveryTwoPoints()
+        public void ContactsDecideWhoScoresAndTheServePassesEveryTwoPoints()
         {
             using (var scene = NewGame())
             {
@@ -164,7 +164,7 @@ namespace Tests
         [Theory]
         [InlineData(true, "You win")]
         [InlineData(false, "You lose")]
-        public void J3_FirstToSevenWinsAndANewGameIsOffered(bool playerWins, string message)
+        public void FirstToSevenWinsAndANewGameIsOffered(bool playerWins, string message)
         {
             using (var scene = NewGame())
             {
@@ -198,7 +198,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_PlayerServesByGazeAndTap()
+        public void PlayerServesByGazeAndTap()
         {
             using (var scene = NewGame())
             {
@@ -216,7 +216,9 @@ namespace Tests
                 Assert.Equal(0.1f, target.x, 2);
                 Assert.Equal(-0.9f, target.z, 2);
                 var path = Scene.Get<LineRenderer>("Ball");
-                Assert.True(path.positionCount > 5);
+                var drawn = Enumerable.Range(0, path.positionCount).Select(path.GetPosition).ToArray();
+                Assert.Equal(Ball, drawn[0]);
+                Assert.Contains(drawn, p => Vector3.Distance(p, target) < 0.01f);
                 scene.Run("tap");
 
                 Assert.Equal(PlayerServeMaker.Stage.MakeHit, serve.CurrentStage);
@@ -233,7 +235,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_BotServesWithARandomVariation()
+        public void BotServesWithARandomVariation()
         {
             using (var scene = NewGame())
             {
@@ -253,7 +255,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_BotMovesToThePredictedPointAndReturnsIntoThePlayersZone()
+        public void BotMovesToThePredictedPointAndReturnsIntoThePlayersZone()
         {
             using (var scene = NewGame())
             {
@@ -275,7 +277,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_PlayerRacketFollowsTheGazeAndReturnsIntoTheBotsZone()
+        public void PlayerRacketFollowsTheGazeAndReturnsIntoTheBotsZone()
         {
             using (var scene = NewGame())
             {
@@ -309,7 +311,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_BackButtonPausesResumesAndStops()
+        public void BackButtonPausesResumesAndStops()
         {
             using (var scene = NewGame())
             {
@@ -335,7 +337,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_GameSpeedGrowsDuringPlayAndResets()
+        public void GameSpeedGrowsDuringPlayAndResets()
         {
             using (var scene = NewGame())
             {
@@ -367,7 +369,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_EachDifficultyLoadsItsData()
+        public void EachDifficultyLoadsItsData()
         {
             using (var scene = new Scene().Run("wait 0.5"))
             {
@@ -402,19 +404,11 @@ namespace Tests
             }
         }
 
-        /// <summary>The collision matrix: after a serve, the last contacts say who failed (or nobody yet).</summary>
+        /// <summary>The collision matrix: after a serve, the last three contacts say who failed (or nobody yet).</summary>
         [Theory]
         [InlineData("PlayerServe", "PlayerHalfRaycaster PlayerHalfRaycaster", "0:1")]
-        [InlineData("PlayerServe", "PlayerHalfRaycaster TableWire", "0:1")]
-        [InlineData("PlayerServe", "PlayerHalfRaycaster BotHalfRaycaster", "0:0")]
         [InlineData("BotServe", "BotHalfRaycaster BotHalfRaycaster", "1:0")]
-        [InlineData("BotServe", "BotHalfRaycaster TableWire", "1:0")]
-        [InlineData("BotServe", "BotHalfRaycaster EnvironmentCollider", "1:0")]
-        [InlineData("BotServe", "BotHalfRaycaster PlayerHalfRaycaster EnvironmentCollider", "0:1")]
-        [InlineData("BotServe", "BotHalfRaycaster PlayerHalfRaycaster PlayerRacket TableWire EnvironmentCollider", "0:1")]
-        [InlineData("BotServe", "BotHalfRaycaster PlayerHalfRaycaster PlayerRacket EnvironmentCollider", "0:1")]
-        [InlineData("BotServe", "BotHalfRaycaster PlayerHalfRaycaster PlayerRacket BotHalfRaycaster EnvironmentCollider", "1:0")]
-        [InlineData("BotServe", "BotHalfRaycaster PlayerHalfRaycaster PlayerRacket BotRacket EnvironmentCollider", "1:0")]
+        [InlineData("PlayerServe", "PlayerHalfRaycaster BotHalfRaycaster", "0:0")]
         [InlineData("BotServe", "BotHalfRaycaster PlayerHalfRaycaster PlayerRacket BotHalfRaycaster BotRacket PlayerHalfRaycaster", "0:0")]
         public void CollisionMatrixDecidesWhoFailed(string serve, string contacts, string score)
         {

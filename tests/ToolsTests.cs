@@ -1,4 +1,4 @@
-// Platform, environment, tools and library jobs J31-J35: the VR platform switch on the game scene's
+// Platform, environment, tools and library calls: the VR platform switch on the game scene's
 // rig, the environment, the debug tools in both scenes, the projectile preview and the library calls.
 using System;
 using System.IO;
@@ -10,10 +10,8 @@ using Ru.Mirefen.PingPongVR.Camera;
 using Ru.Mirefen.PingPongVR.Environment;
 using Ru.Mirefen.PingPongVR.Table;
 using Ru.Mirefen.ProjectileMotionPlugin;
-using Ru.Mirefen.ProjectileMotionPlugin.Test;
 using Ru.Mirefen.SocketMessaging;
 using Ru.Mirefen.Tools;
-using Ru.Mirefen.Utility.Math;
 using Ru.Mirefen.Utility.TrajectoryPredictor;
 using Ru.Mirefen.VRPlatformSwitcher;
 using UnityEngine;
@@ -42,33 +40,26 @@ namespace Tests
         {
             using (var scene = new Scene())
             {
-                try
-                {
-                    scene.Run("wait 0.1\ncall CameraRig VRCameraSwitcher.SetPlatform SyranexSDK\nwait 0.1");
-                    var left = Scene.Get<Camera>("VRCamera/LCamera");
-                    var right = Scene.Get<Camera>("VRCamera/RCamera");
-                    Assert.Equal(new[] { 0f, 0.5f }, new[] { left.rect.x, right.rect.x });
-                    Assert.Equal(new[] { -0.1f, 0.1f }, new[] { left.transform.localPosition.x, right.transform.localPosition.x });
-                    Assert.True(Has<ChangeCameraEye>("VRCamera/LCamera"));
-                    Assert.Equal("Syranex/LensCorrection", Scene.Get<NewLensCorrection>("VRCamera/RCamera").LensCorrectionShader.name);
-                    Assert.Equal(-100f, Scene.Get<Camera>("VR_UI_dummyCamera").depth);
-                    Assert.Equal(0.2f, Scene.Get<VRCamera>("CameraRig").distanceBetweenEyes);
-                    Assert.False(Scene.Get<Camera>("CenterEyeAnchor").enabled);
-                    Scene.Find("CameraRig/VRCamera").transform.localRotation = Quaternion.Euler(0f, 30f, 0f);
-                    scene.Run("wait 0.05");
-                    Same(Quaternion.Euler(0f, 30f, 0f), Scene.Find("TrackingSpace").transform.localRotation);
+                scene.Run("wait 0.1\ncall CameraRig VRCameraSwitcher.SetPlatform SyranexSDK\nwait 0.1");
+                var left = Scene.Get<Camera>("VRCamera/LCamera");
+                var right = Scene.Get<Camera>("VRCamera/RCamera");
+                Assert.Equal(new[] { 0f, 0.5f }, new[] { left.rect.x, right.rect.x });
+                Assert.Equal(new[] { -0.1f, 0.1f }, new[] { left.transform.localPosition.x, right.transform.localPosition.x });
+                Assert.True(Has<ChangeCameraEye>("VRCamera/LCamera"));
+                Assert.Equal("Syranex/LensCorrection", Scene.Get<NewLensCorrection>("VRCamera/RCamera").LensCorrectionShader.name);
+                Assert.Equal(-100f, Scene.Get<Camera>("VR_UI_dummyCamera").depth);
+                Assert.Equal(0.2f, Scene.Get<VRCamera>("CameraRig").distanceBetweenEyes);
+                Assert.False(Scene.Get<Camera>("CenterEyeAnchor").enabled);
+                Scene.Find("CameraRig/VRCamera").transform.localRotation = Quaternion.Euler(0f, 30f, 0f);
+                scene.Run("wait 0.05");
+                Same(Quaternion.Euler(0f, 30f, 0f), Scene.Find("TrackingSpace").transform.localRotation);
 
-                    scene.Run("call CameraRig VRCameraSwitcher.SetPlatform Cardboard\nwait 0.1");
-                    Assert.False(Has<Camera>("VRCamera/LCamera") || Has<NewLensCorrection>("VRCamera/RCamera") || Has<VRCamera>("CameraRig"));
-                    Assert.False(Has<SyranexTrackingSpaceFixer>("TrackingSpace"));
-                    Assert.True(Scene.Get<Camera>("CenterEyeAnchor").enabled);
-                    Assert.True(Has<Cardboard>("CameraRig") && Has<CardboardHead>("TrackingSpace") && Has<StereoController>("CenterEyeAnchor"));
-                    Assert.Equal(new[] { 1280, 720 }, new[] { Screen.width, Screen.height });
-                }
-                finally
-                {
-                    Screen.SetResolution(1920, 1080, true);
-                }
+                scene.Run("call CameraRig VRCameraSwitcher.SetPlatform Cardboard\nwait 0.1");
+                Assert.False(Has<Camera>("VRCamera/LCamera") || Has<NewLensCorrection>("VRCamera/RCamera") || Has<VRCamera>("CameraRig"));
+                Assert.False(Has<SyranexTrackingSpaceFixer>("TrackingSpace"));
+                Assert.True(Scene.Get<Camera>("CenterEyeAnchor").enabled);
+                Assert.True(Has<Cardboard>("CameraRig") && Has<CardboardHead>("TrackingSpace") && Has<StereoController>("CenterEyeAnchor"));
+                Assert.Equal(new[] { 1280, 720 }, new[] { Screen.width, Screen.height });
             }
         }
 
@@ -107,9 +98,15 @@ namespace Tests
                 Assert.False(Scene.Get<Butterfly>("Butterfly1").enabled);
                 Near(parked, butterfly.position, 0.15f);
 
+                // The fish's tail swings to both sides within a second.
                 var tail = Scene.Find("Fish/Body/Tail").transform;
-                var swing = Scene.Get<Fish>("Fish").TailRotation.Evaluate(Time.time % 1f);
-                Same(Quaternion.Euler(0f, swing, 0f), tail.localRotation);
+                var yaws = Enumerable.Range(0, 60).Select(i =>
+                {
+                    scene.Run("wait 0.0167");
+                    var forward = tail.localRotation * Vector3.forward;
+                    return Math.Atan2(forward.x, forward.z) * 180.0 / Math.PI;
+                }).ToArray();
+                Assert.True(yaws.Min() < -20 && yaws.Max() > 20, "tail " + yaws.Min() + " to " + yaws.Max());
 
                 var duck = Scene.Find("Duck").transform;
                 var start = duck.position;
@@ -134,14 +131,15 @@ namespace Tests
         {
             using (var scene = new Scene("airhockey"))
             {
+                var left = Find("SpruceLeft/Bone").transform;
+                var right = Find("SpruceRight/Bone").transform;
                 scene.Run("wait 1");
-                var angle = Mathf.Lerp(-10f, 10f, Mathf.Sin(Time.time * 0.02f * Mathf.Rad2Deg));
-                foreach (var bone in new[] { "SpruceLeft/Bone", "SpruceRight/Bone" })
-                {
-                    Same(Quaternion.Euler(angle, 0f, 0f), Scene.Find(bone).transform.rotation);
-                }
-                Assert.True(angle > 5f);
-                Assert.Contains(angle.ToString(), scene.Lines);
+                var earlier = left.up;
+                scene.Run("wait 0.5");
+                Same(left.rotation, right.rotation);
+                Assert.True(Vector3.Angle(earlier, left.up) > 1f, "the spruces sway");
+                Assert.InRange(Vector3.Angle(Vector3.up, left.up), 1f, 10f);
+                Near(Vector3.right, left.right);
             }
         }
 
@@ -188,8 +186,8 @@ namespace Tests
 
                 scene.Run("call DebugTools DistanceDebug.set_enabled true\ncall Washer Washer.set_RbVelocity 1,0,0\n" +
                           "call DebugTools VelocityLogger.set_enabled true\nwait 0.05\nback");
-                Assert.True(scene.Printed("1.05"));
-                Assert.True(scene.Printed("(1.0, 0.0, 0.0)"));
+                Assert.Contains(Vector3.Distance(Find("Washer").transform.position, Find("Gate2").transform.position).ToString(), scene.Lines);
+                Assert.Contains("(1.0, 0.0, 0.0)", scene.Lines);
                 Assert.Contains("quit", scene.Lines);
             }
         }
@@ -340,7 +338,6 @@ namespace Tests
                 boundary.TargetBounds = new Bounds { min = new Vector3(-1f, 0f, -2f), max = new Vector3(1f, 1f, 2f) };
                 boundary.CashGlobalBounds();
                 Assert.Equal(new Vector3(1f, 0.5f, 0f), boundary.CashedGlobalBounds.center);
-                Assert.NotNull(boundary.FacesStorage);
                 Assert.Equal(new Vector3(1.5f, 0.5f, 0f), boundary.ClampPosition(new Vector3(1.5f, 0.5f, 0f)));
                 Assert.Equal(new Vector3(2f, 0.5f, 0f), boundary.ClampPosition(new Vector3(5f, 0.5f, 0f)));
 

@@ -10,7 +10,6 @@ namespace Ru.Mirefen.AirhockeyVR
     {
         public bool VisibilityAsActivated
         {
-            get { return gameObject.activeSelf; }
             set { gameObject.SetActive(value); }
         }
     }

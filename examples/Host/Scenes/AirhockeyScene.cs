@@ -25,7 +25,7 @@ using static Host.SceneKit;
 
 namespace Host
 {
-    public static partial class AirhockeyScene
+    public static class AirhockeyScene
     {
         /// <summary>The project's layers the air hockey code names.</summary>
         public const int WasherLayer = 10;

@@ -1,13 +1,11 @@
 // The game scene's LAN layer, built as the scene file holds it: the StormHockey client with the
 // device search and the lobby, the LAN menu (find players, random game) with its dialogs, the back
-// button and end-network-game dialog wiring, and the network parts of the play world (ball, rackets,
-// gameplay messages), added to the play helper's objects when they are there.
+// button and end-network-game dialog wiring, the gameplay messages and the ball events counted on
+// the owner's side only.
 using Ru.Mirefen.AirhockeyVR;
 using Ru.Mirefen.AirhockeyVR.Networking;
 using Ru.Mirefen.AirhockeyVR.Networking.Lobby;
 using Ru.Mirefen.AirhockeyVR.UI.Networking;
-using Ru.Mirefen.PingPongVR;
-using Ru.Mirefen.PingPongVR.Ball;
 using Ru.Mirefen.PingPongVR.Ball.EventQueue;
 using Ru.Mirefen.PingPongVR.Network;
 using AdvancedUI.Localization;
@@ -25,7 +23,7 @@ namespace Host
             var (matchMaking, lobby) = Lan();
 
             // The menu's control buttons are the interface part's; the LAN menu hides them while its dialogs are open.
-            var controls = Object.FindObjectOfType<ControlButtons>() ?? UI("ControlButtons", canvas).Add<ControlButtons>();
+            var controls = Object.FindObjectOfType<ControlButtons>();
 
             var searchDialog = SearchDialog(matchMaking, lobby);
             var randomDialog = RandomDialog(canvas, false, matchMaking, lobby);
@@ -49,7 +47,8 @@ namespace Host
             Wire(dialog.OnCancel, new UnityAction<MenuDialog>(networkMenu.OnCancel));
             Wire(touchpad.OnBackButton, new UnityAction<OVRTouchpadSimpleHelper.BackButtonEventData>(networkMenu.OnBackButtonTap));
 
-            NetworkPlay(lobby.gameObject);
+            lobby.gameObject.Add<NetworkGamePlayMessageDispatcher>();
+            Object.FindObjectOfType<BallEventsQueue>().gameObject.Add<NetworkEventQueueController>();
         }
 
         /// <summary>The LAN object: the StormHockey client with the device search and the lobby (the air hockey scene's LAN layer too).</summary>
@@ -62,33 +61,6 @@ namespace Host
             var matchMaking = lan.Add<LocaleMatchMaking>(m => m.ClientBehaviour = client);
             var lobby = lan.Add<NetworkLobbyBehaviour>(l => l.ClientBehaviour = client);
             return (matchMaking, lobby);
-        }
-
-        /// <summary>
-        /// The match's network parts: the gameplay message dispatcher, the ball events counted on the
-        /// owner's side only, the ball and the rackets sent and mirrored. The play world is built
-        /// first; what it already holds is left as it is.
-        /// </summary>
-        private static void NetworkPlay(GameObject lan)
-        {
-            lan.Add<NetworkGamePlayMessageDispatcher>();
-            var queue = Object.FindObjectOfType<BallEventsQueue>();
-            if (queue != null)
-            {
-                queue.gameObject.Add<NetworkEventQueueController>();
-            }
-            AddIfMissing<NetworkPingPongBall>("Ball");
-            AddIfMissing<NetworkPlayerRacket>("PlayerRacket");
-            AddIfMissing<NetworkBotRacket>("BotRacket");
-        }
-
-        private static void AddIfMissing<T>(string name) where T : Component
-        {
-            var o = HostSession.Named(name);
-            if (o != null && o.GetComponent<T>() == null)
-            {
-                o.Add<T>();
-            }
         }
 
         /// <summary>The list of devices found, one button each (made from the prefab), and "players not found" while it is empty.</summary>

@@ -22,7 +22,6 @@ namespace Ru.Mirefen.Utility.UI
 
         public bool Working
         {
-            get { return working; }
             set
             {
                 // Each start settles the gaze where it is now, so a stillness from before the

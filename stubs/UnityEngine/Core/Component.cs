@@ -1,5 +1,5 @@
 // Stand-in for the engine's Component, Behaviour and MonoBehaviour: the component's object and
-// transform, the enabled flag with OnEnable/OnDisable, coroutines, Invoke by name and print.
+// transform, the enabled flag with OnEnable/OnDisable, coroutines and Invoke by name.
 using System;
 using System.Collections;
 using UnityEngine.StandIn;
@@ -115,16 +115,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, c => c.Routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, c => c == routine);
-        }
-
         public void StopCoroutine(string methodName)
         {
             Coroutines.Stop(this, c => c.MethodName == methodName);
@@ -137,32 +127,12 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
+            Invokes.Add(this, methodName, time);
         }
 
         public void CancelInvoke(string methodName)
         {
             Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the engine's coroutines: Coroutine, the yield instructions the scripts use, and the
 // scheduler that resumes each routine in its phase of the frame (null and 0 next Update,
-// WaitForSeconds in scaled time, WaitForSecondsRealtime, WaitForFixedUpdate, nested coroutines).
+// WaitForSeconds in scaled time, WaitForSecondsRealtime, WaitForFixedUpdate, nested routines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,10 +24,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
 
@@ -65,30 +61,13 @@ namespace UnityEngine
         }
     }
 
-    public class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
-        internal IEnumerator Routine;
         internal string MethodName;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal Coroutines.Phase WaitPhase;
         internal float WaitUntilTime;
-        internal Coroutine WaitingFor;
         internal bool Done;
     }
 }
@@ -100,8 +79,7 @@ namespace UnityEngine.StandIn
         internal enum Phase
         {
             Update,
-            FixedUpdate,
-            EndOfFrame
+            FixedUpdate
         }
 
         private static readonly List<Coroutine> running = new List<Coroutine>();
@@ -113,7 +91,7 @@ namespace UnityEngine.StandIn
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            var coroutine = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
+            var coroutine = new Coroutine { Owner = owner, MethodName = methodName };
             coroutine.Stack.Push(routine);
             running.Add(coroutine);
             // The engine runs a new coroutine at once, up to its first yield.
@@ -138,10 +116,6 @@ namespace UnityEngine.StandIn
                 {
                     continue;
                 }
-                if (coroutine.WaitingFor != null && !coroutine.WaitingFor.Done)
-                {
-                    continue;
-                }
                 if (phase == Phase.Update && Time.time < coroutine.WaitUntilTime)
                 {
                     continue;
@@ -152,7 +126,6 @@ namespace UnityEngine.StandIn
 
         private static void Advance(Coroutine coroutine)
         {
-            coroutine.WaitingFor = null;
             coroutine.WaitUntilTime = 0f;
             coroutine.WaitPhase = Phase.Update;
             while (coroutine.Stack.Count > 0)
@@ -191,14 +164,6 @@ namespace UnityEngine.StandIn
                 {
                     coroutine.WaitPhase = Phase.FixedUpdate;
                 }
-                else if (current is WaitForEndOfFrame)
-                {
-                    coroutine.WaitPhase = Phase.EndOfFrame;
-                }
-                else if (current is Coroutine)
-                {
-                    coroutine.WaitingFor = (Coroutine)current;
-                }
                 return;
             }
             coroutine.Done = true;
@@ -206,7 +171,7 @@ namespace UnityEngine.StandIn
         }
     }
 
-    /// <summary>Invoke and InvokeRepeating by method name, in scaled time.</summary>
+    /// <summary>Invoke by method name, in scaled time.</summary>
     internal static class Invokes
     {
         private class Call
@@ -214,7 +179,6 @@ namespace UnityEngine.StandIn
             public MonoBehaviour Target;
             public string Method;
             public float At;
-            public float Repeat;
         }
 
         private static readonly List<Call> calls = new List<Call>();
@@ -224,37 +188,24 @@ namespace UnityEngine.StandIn
             calls.Clear();
         }
 
-        internal static void Add(MonoBehaviour target, string method, float time, float repeat)
+        internal static void Add(MonoBehaviour target, string method, float time)
         {
-            calls.Add(new Call { Target = target, Method = method, At = Time.time + time, Repeat = repeat });
+            calls.Add(new Call { Target = target, Method = method, At = Time.time + time });
         }
 
         internal static void Cancel(MonoBehaviour target, string method)
         {
-            calls.RemoveAll(c => c.Target == (object)target && (method == null || c.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return calls.Any(c => c.Target == (object)target && c.Method == method);
+            calls.RemoveAll(c => c.Target == (object)target && c.Method == method);
         }
 
         internal static void Run()
         {
             foreach (var call in calls.Where(c => c.At <= Time.time).OrderBy(c => c.At).ToList())
             {
+                calls.Remove(call);
                 if (call.Target.destroyed)
                 {
-                    calls.Remove(call);
                     continue;
-                }
-                if (call.Repeat > 0f)
-                {
-                    call.At += call.Repeat;
-                }
-                else
-                {
-                    calls.Remove(call);
                 }
                 if (!Messages.Send(call.Target, call.Method, null))
                 {

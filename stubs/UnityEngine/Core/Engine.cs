@@ -289,7 +289,6 @@ namespace UnityEngine.StandIn
             Coroutines.Resume(Coroutines.Phase.Update);
             CallAll("LateUpdate");
             CallAll("OnGUI");
-            Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             FrameEnd();
             foreach (var pending in pendingDestroy.Where(p => p.Value <= Time.time).ToList())
             {

@@ -104,32 +104,17 @@ namespace UnityEngine
             return Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.FindObjects(type).ToArray();
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Clone(original, null, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, null, null);
+            return (T)Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Clone(original, null, position, rotation);
+            return (T)Clone(original, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, position, rotation);
-        }
-
-        private static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        private static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             var sourceObject = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -138,10 +123,6 @@ namespace UnityEngine
             foreach (var pair in map.Where(p => p.Key is Component))
             {
                 CopySerializedFields(pair.Key, pair.Value, map);
-            }
-            if (parent != null)
-            {
-                copy.transform.SetParent(parent, false);
             }
             if (position.HasValue)
             {

@@ -61,10 +61,5 @@ namespace UnityEngine
             string value;
             return values.TryGetValue(key, out value) ? value : defaultValue;
         }
-
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
     }
 }

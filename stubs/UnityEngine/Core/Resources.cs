@@ -20,10 +20,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return Activator.CreateInstance<T>();
-        }
     }
 
     public static class Resources
@@ -71,7 +67,7 @@ namespace UnityEngine
             return (T)FromJson(json, typeof(T));
         }
 
-        /// <summary>Like the engine's parser, reading stops at a NUL, as a string read from a fixed-size network buffer ends.</summary>
+        /// <summary>NULs at the end are dropped, as the engine's parser ignores the zeros a string read from a fixed-size network buffer ends with.</summary>
         public static object FromJson(string json, Type type)
         {
             return JsonSerializer.Deserialize(json.TrimEnd('\0'), type, options);

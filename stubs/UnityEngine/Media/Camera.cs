@@ -1,6 +1,5 @@
 // Stand-in for the engine's Camera: nothing is rendered; a camera holds the settings the scripts
-// give it, and Camera.main finds the first active, enabled camera tagged "MainCamera".
-using System.Linq;
+// give it.
 
 namespace UnityEngine
 {
@@ -18,11 +17,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
-        }
-
         public float fieldOfView { get; set; } = 60f;
 
         public float nearClipPlane { get; set; } = 0.3f;

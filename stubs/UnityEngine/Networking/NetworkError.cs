@@ -1,5 +1,5 @@
 // Stand-in for the engine's NetworkError: the error byte NetworkTransport calls give back, with
-// the cases the stand-in reports.
+// the engine's values.
 namespace UnityEngine.Networking
 {
     public enum NetworkError
@@ -9,9 +9,10 @@ namespace UnityEngine.Networking
         WrongConnection,
         WrongChannel,
         NoResources,
+        BadMessage,
         Timeout,
         MessageToLong,
         WrongOperation,
-        DNSFailure
+        DNSFailure = 11
     }
 }

@@ -59,8 +59,7 @@ namespace Ru.Mirefen.AirhockeyVR.Networking.Lobby
                 return;
             }
 
-            // The message fills the whole receive buffer; the characters after the JSON are zeros.
-            BroadcastData broadcastData = BroadcastData.Parse(message.TrimEnd('\0'));
+            BroadcastData broadcastData = BroadcastData.Parse(message);
             if (broadcastData.ServerStartTime == discoveryClient.BroadcastData.ServerStartTime)
             {
                 return;
