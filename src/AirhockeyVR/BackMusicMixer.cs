@@ -71,7 +71,7 @@ namespace Ru.Mirefen.AirhockeyVR
         {
             AudioClip newClip = RandomBackClip();
 
-            while (MenuMusicAudioSource.clip == newClip)
+            while (BackRandomClips.Length > 1 && MenuMusicAudioSource.clip == newClip)
             {
                 newClip = RandomBackClip();
             }

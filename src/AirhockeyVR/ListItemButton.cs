@@ -1,3 +1,4 @@
+using System.Linq;
 using Ru.Mirefen.AirhockeyVR.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -105,7 +106,7 @@ namespace Ru.Mirefen.AirhockeyVR
             canvasGroup = GetComponent<CanvasGroup>();
             captionText = GetComponentInChildren<Text>();
             normalCaptionTextColor = captionText.color;
-            icon = GetComponentInChildren<Image>();
+            icon = GetComponentsInChildren<Image>().FirstOrDefault(x => x.gameObject != gameObject);
             normalIconColor = icon.color;
             Alpha = canvasGroup.alpha;
             tweener = ListItemButtonTweener.CreateTweener(this);

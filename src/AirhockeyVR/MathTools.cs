@@ -1,7 +1,6 @@
 /*
- * Finds where a line meets a plane: the distance along the line is dot(planePoint - linePoint,
- * normal) divided by dot(lineVec, normal), and that distance is added to linePoint along lineVec's
- * direction.
+ * Finds where a line meets a plane: the line parameter is dot(planePoint - linePoint, normal)
+ * divided by dot(lineVec, normal), and lineVec times that parameter is added to linePoint.
  */
 using UnityEngine;
 
@@ -23,7 +22,7 @@ namespace Ru.Mirefen.AirhockeyVR
             {
                 length = dotResult / length;
 
-                Vector3 vector = SetVectorLength(lineVec, length);
+                Vector3 vector = lineVec * length;
 
                 intersection = linePoint + vector;
                 return true;

@@ -88,6 +88,11 @@ namespace Ru.Mirefen.AirhockeyVR
             Check();
         }
 
+        void OnDestroy()
+        {
+            Settings.OnSoundMuteChange.RemoveListener(Check);
+        }
+
         void Check()
         {
             IsSoundMuted = !Settings.SoundOn;

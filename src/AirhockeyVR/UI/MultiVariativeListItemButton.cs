@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using AdvancedUI.Localization;
@@ -17,7 +18,7 @@ namespace Ru.Mirefen.AirhockeyVR.UI
         {
             variationsContainer = GetComponent<VariationsContainer>();
             text = GetComponentInChildren<Text>();
-            icon = GetComponentInChildren<Image>();
+            icon = GetComponentsInChildren<Image>().FirstOrDefault(x => x.gameObject != gameObject);
             localizedText = GetComponentInChildren<LocalizedText>();
             GetComponent<Button>().onClick.AddListener(OnClick);
             variationsContainer.EstablishCurrentByMetaData(GetMetaData());

@@ -17,7 +17,14 @@ namespace Ru.Mirefen.AirhockeyVR.Networking.GameController {
 
         private static NetworkGameControllerBehaviour instance;
 
-        public static NetworkGameControllerBehaviour Instance => instance ?? (instance = FindObjectOfType<NetworkGameControllerBehaviour>());
+        public static NetworkGameControllerBehaviour Instance {
+            get {
+                if (instance == null) {
+                    instance = FindObjectOfType<NetworkGameControllerBehaviour>();
+                }
+                return instance;
+            }
+        }
         public NetworkGameController GameController { get; private set; }
 
         public void StartAsGuest(StormHockeyConnection gameWith) { GameController.StartAsGuest(gameWith); }

@@ -77,7 +77,10 @@ namespace Ru.Mirefen.AirhockeyVR.UI.Networking
 
         void Awake()
         {
-            Init();
+            if (targetButton == null || targetText == null)
+            {
+                Init();
+            }
         }
 
         void Init()
