@@ -113,10 +113,10 @@ namespace Tests
                 var predicted = predictor.DoPredict(0.5f);
 
                 // The puck (radius 0.05) meets the right wall's inner face x = 0.5 with its centre at
-                // x = 0.45; the path goes on from the wall point, reflected, for the rest of the distance.
+                // x = 0.45; the path goes on from that centre, reflected, for the rest of the distance.
                 var travelled = (0.45f - start.x) / direction.x;
-                var wallPoint = new Vector3(0.5f, start.y, start.z + travelled * direction.z);
-                var expected = wallPoint + new Vector3(-direction.x, 0f, direction.z) * (speed * 0.5f - travelled);
+                var atWall = new Vector3(0.45f, start.y, start.z + travelled * direction.z);
+                var expected = atWall + new Vector3(-direction.x, 0f, direction.z) * (speed * 0.5f - travelled);
                 Near(expected, predicted);
             }
         }

@@ -63,6 +63,11 @@ namespace Ru.Mirefen.AirhockeyVR
             Settings.OnCurrentLevelBotChange.AddListener(OnCurrentLevelBotChange);
         }
 
+        private void OnDestroy()
+        {
+            Settings.OnCurrentLevelBotChange.RemoveListener(OnCurrentLevelBotChange);
+        }
+
         private void OnCurrentLevelBotChange()
         {
             currentLevelInfo = InfoByLevel(Settings.CurrentBotLevel);

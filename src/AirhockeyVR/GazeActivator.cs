@@ -44,6 +44,11 @@ namespace Ru.Mirefen.AirhockeyVR
 
         }
 
+        private void OnDestroy()
+        {
+            ThirtyFPSTween.Instance.OnTick -= OnUpdate;
+        }
+
         private void Update()
         {
             // A press is down for one frame and ticks skip frames, so it waits for the next tick.

@@ -21,6 +21,11 @@ namespace Ru.Mirefen.AirhockeyVR
             Localizator.Language = Settings.CurrentLanguage;
         }
 
+        private void OnDestroy()
+        {
+            Settings.OnLanguageChange.RemoveListener(OnLanguageChange);
+        }
+
         private void OnLanguageChange(string language)
         {
             Localizator.Language = language;

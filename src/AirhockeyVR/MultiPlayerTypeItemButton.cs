@@ -25,6 +25,11 @@ namespace Ru.Mirefen.AirhockeyVR
             CheckGameType();
         }
 
+        void OnDestroy()
+        {
+            Settings.OnGameTypeChange.RemoveListener(CheckGameType);
+        }
+
         void OnEnable()
         {
             CheckGameType();

@@ -12,6 +12,11 @@ namespace Ru.Mirefen.AirhockeyVR
 
         Vector3 previous;
 
+        void Start()
+        {
+            previous = transform.position;
+        }
+
         void Update()
         {
             Velocity = ((transform.position - previous).magnitude / Time.deltaTime);

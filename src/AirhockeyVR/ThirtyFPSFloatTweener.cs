@@ -45,6 +45,11 @@ namespace Ru.Mirefen.AirhockeyVR
         {
             ThirtyFPSTween.Instance.OnTick += OnUpdate;
         }
+
+        void OnDestroy()
+        {
+            ThirtyFPSTween.Instance.OnTick -= OnUpdate;
+        }
         
         void OnUpdate(float time, float deltaTime)
         {

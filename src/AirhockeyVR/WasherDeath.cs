@@ -30,8 +30,8 @@ namespace Ru.Mirefen.AirhockeyVR
             IsDying = true;
             deathParticleInstance = Instantiate(DeathParticle, transform.position, Quaternion.identity);
             Renderer.enabled = false;
+            yield return new WaitForSeconds(TimeToDeath);
             IsDying = false;
-            yield return 0;
         }
     }
 }

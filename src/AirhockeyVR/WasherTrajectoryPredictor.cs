@@ -45,6 +45,7 @@ namespace Ru.Mirefen.AirhockeyVR
 			recusionDepth++;
 			if (recusionDepth > MaxRecursionDepth)
 			{
+				PredictPosition = position;
 				return;
 			}
 			
@@ -63,11 +64,11 @@ namespace Ru.Mirefen.AirhockeyVR
 				if (currentDistance < limitDistance)
 				{
 					var reflectDirection = Vector3.Reflect(direction, hit.normal);
-					DoPredict(hit.point, reflectDirection, limitDistance, ref currentDistance, ref recusionDepth);
+					DoPredict(spherePos, reflectDirection, limitDistance, ref currentDistance, ref recusionDepth);
 				}
 				else
 				{
-					PredictPosition = hit.point;
+					PredictPosition = spherePos;
 				}
 			}
 			else

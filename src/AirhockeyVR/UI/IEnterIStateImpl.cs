@@ -41,7 +41,7 @@ namespace Ru.Mirefen.AirhockeyVR.UI
 
         private void OnDisable()
         {
-            OnExitEvent.Invoke();
+            IsEntered = false;
         }
     }
 }

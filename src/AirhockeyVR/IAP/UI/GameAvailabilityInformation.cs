@@ -46,6 +46,16 @@ namespace Ru.Mirefen.AirhockeyVR.IAP.UI
             Settings.OnGameTypeChange.AddListener(ApplyChanges);
         }
 
+        private void OnDestroy()
+        {
+            PurchasesStorage.OnAppPurchasedChange.RemoveListener(ApplyChanges);
+            FreeGameInfo.OnMultiplayerCountChange.RemoveListener(ApplyChanges);
+            FreeGameInfo.OnSinglePlayerCountChange.RemoveListener(ApplyChanges);
+
+            Settings.OnLanguageChange.RemoveListener(OnLanguageChange);
+            Settings.OnGameTypeChange.RemoveListener(ApplyChanges);
+        }
+
         /// <summary>
         /// A language change only rewrites the text and leaves the active state as it was.
         /// </summary>
