@@ -32,7 +32,7 @@ namespace Ru.Mirefen.PingPongVR
                 }
             }
 
-            return allowedAttempts[0].FirstRotation.Velocity;
+            return allowedAttempts.Length > 0 ? allowedAttempts[0].FirstRotation.Velocity : Vector3.zero;
         }
 
         public static Rotation CalculateServiceVelocity(Vector3 startPoint, Vector3 targetPoint, Vector2 forceRange, Vector2 maxHeightRange, float step = 0.25f)

@@ -14,6 +14,10 @@ namespace Ru.Mirefen.PingPongVR.Environment {
             TimeScaleTool.OnTimeScaleChanged += OnTimeScaleChanged;
         }
 
+        private void OnDestroy() {
+            TimeScaleTool.OnTimeScaleChanged -= OnTimeScaleChanged;
+        }
+
         private void OnTimeScaleChanged() {
             animator.SetFloat("SpeedMultiplier", TimeScaleTool.TimeScaleMultiplier);
         }

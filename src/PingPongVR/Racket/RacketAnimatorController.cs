@@ -14,6 +14,10 @@ namespace Ru.Mirefen.PingPongVR.Racket
             TimeScaleTool.OnTimeScaleChanged += OnTimeScaleChanged;
 		}
 
+        void OnDestroy(){
+            TimeScaleTool.OnTimeScaleChanged -= OnTimeScaleChanged;
+		}
+
         void OnTimeScaleChanged() {
             TargetAnimator.SetFloat( "SpeedMultiplier", TimeScaleTool.TimeScaleMultiplier );
 		}

@@ -20,8 +20,13 @@ namespace Ru.Mirefen.PingPongVR.Racket
             GameControllerTool.SubscribeToGameController(onPreGameStart: ApplyBotLevel);
         }
 
+        void OnDestroy()
+        {
+            Settings.OnCurrentLevelBotChange.RemoveListener(ApplyBotLevel);
+        }
+
         void ApplyBotLevel() {
-            CurrentLevel = Resources.Load<BotLevelStorage>( $"DifficultySettings\\{Settings.CurrentBotLevel}" );
+            CurrentLevel = Resources.Load<BotLevelStorage>( $"DifficultySettings/{Settings.CurrentBotLevel}" );
             RacketCollider.size = CurrentLevel.RacketColliderSize;
             if (Settings.IsMultiPlayer) { return; }
             TimeScaleTool.TimeScale = CurrentLevel.TimeScale;

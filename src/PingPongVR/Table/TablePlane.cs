@@ -33,7 +33,7 @@ namespace Ru.Mirefen.PingPongVR.Table
 
         private void Update()
         {
-            if ((Time.time - lastStayTime) > Time.deltaTime)
+            if ((Time.time - lastStayTime) > Time.fixedDeltaTime)
             {
                 ApplyCollisionExit();
             }
