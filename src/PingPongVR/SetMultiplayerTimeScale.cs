@@ -15,6 +15,11 @@ namespace Ru.Mirefen.PingPongVR
             Apply();
         }
 
+        private void OnDestroy()
+        {
+            Settings.OnGameTypeChange.RemoveListener(Apply);
+        }
+
         private void Apply()
         {
             if (Settings.IsMultiPlayer)

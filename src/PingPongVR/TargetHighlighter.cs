@@ -19,6 +19,7 @@ namespace Ru.Mirefen.PingPongVR
         {
             targetTransform.position = position;
             Open();
+            CancelInvoke("Close");
             Invoke("Close", lifeTime);
         }
 

@@ -26,9 +26,9 @@ namespace Ru.Mirefen.PingPongVR
 
         public void ApplyRandomPositionWithSideOffset(float sideOffset = 0f, float widthPercentage = 1f)
         {
-            Scale = 1f;
-            float minX = -CashedGlobalBounds.extents.x * Scale;
-            float maxX = CashedGlobalBounds.extents.x * Scale;
+            float scale = 1f;
+            float minX = -CashedGlobalBounds.extents.x * scale;
+            float maxX = CashedGlobalBounds.extents.x * scale;
 
             float width = maxX - minX;
 
@@ -41,8 +41,8 @@ namespace Ru.Mirefen.PingPongVR
             maxX += offset * sideOffset;
 
             float randomX = Random.Range(minX, maxX);
-            float randomZ = Random.Range(-CashedGlobalBounds.extents.z * Scale,
-                                                  CashedGlobalBounds.extents.z * Scale);
+            float randomZ = Random.Range(-CashedGlobalBounds.extents.z * scale,
+                                                  CashedGlobalBounds.extents.z * scale);
 
             TargetPosition = CashedGlobalBounds.center + new Vector3(randomX, 0f, randomZ);
         }

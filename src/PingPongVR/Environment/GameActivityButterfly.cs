@@ -84,6 +84,7 @@ namespace Ru.Mirefen.PingPongVR.Environment
     {
       float time = transformMover.TimeToReach(startPoint, TakeoffSpeed);
       transformMover.MoveTo(startPoint, TakeoffSpeed);
+      CancelInvoke("StartButterflyMoving");
       Invoke("StopButterflyMoving", time);
     }
 

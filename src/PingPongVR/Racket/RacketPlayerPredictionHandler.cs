@@ -40,6 +40,10 @@ namespace Ru.Mirefen.PingPongVR.Racket
                     hasPredict = false;
                 }
             }
+            else
+            {
+                hasPredict = false;
+            }
         }
 
         private void Update()
