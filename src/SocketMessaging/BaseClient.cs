@@ -3,7 +3,7 @@
  * sharing one topology of at most two connections. Start runs in a fixed order: sockets reset to
  * -1, subclass callbacks, then network setup, and only after that the initialized flag and event.
  * Subclasses shape traffic by overriding AddChannels, which runs while the connection config is
- * built.
+ * built. OnDestroy removes both hosts again, freeing OwnerPort.
  */
 using UnityEngine;
 using UnityEngine.Networking;
@@ -43,6 +43,15 @@ namespace Ru.Mirefen.SocketMessaging
 
             IsHostClientInitialized = true;
             OnHostClientInitialized.Invoke();
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (IsHostClientInitialized)
+            {
+                NetworkTransport.RemoveHost(ServerSocket);
+                NetworkTransport.RemoveHost(ClientSocket);
+            }
         }
 
         protected virtual void InitCallbacks()

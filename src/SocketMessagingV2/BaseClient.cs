@@ -4,7 +4,7 @@
  * OnReceiveConnectionCallback, and creates a receiver wired to four callbacks. Update must be
  * called regularly to pump that receiver. Connect, disconnect and data events are handed to the
  * ConnectionManager. BaseClientBehaviour owns one client as a component, creating it in Awake and
- * pumping it from its own Update.
+ * pumping it from its own Update and removing its host in OnDestroy.
  */
 using System;
 using UnityEngine;
@@ -104,6 +104,11 @@ namespace Ru.Mirefen.SocketMessagingV2
         protected virtual void Update()
         {
             Client.Update();
+        }
+
+        protected virtual void OnDestroy()
+        {
+            NetworkTransport.RemoveHost(Client.ServerSocket);
         }
     }
 }

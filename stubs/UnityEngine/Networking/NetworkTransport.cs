@@ -347,6 +347,29 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>Closes every host without telling the peers (they time out); ids start again at 0.</summary>
+        /// <summary>Closes the host's socket with its connections; its id is not given out again.</summary>
+        public static bool RemoveHost(int hostId)
+        {
+            lock (gate)
+            {
+                var host = FindHost(hostId);
+                if (host == null)
+                {
+                    return false;
+                }
+                host.Socket.Close();
+                hosts[hostId] = null;
+                var left = events.Where(e => e.Host != host).ToList();
+                events.Clear();
+                left.ForEach(events.Enqueue);
+                if (discoveryHost == host)
+                {
+                    discoveryHost = null;
+                }
+                return true;
+            }
+        }
+
         public static void Shutdown()
         {
             lock (gate)
@@ -356,7 +379,7 @@ namespace UnityEngine.Networking
                     timer.Dispose();
                     timer = null;
                 }
-                foreach (var host in hosts)
+                foreach (var host in hosts.Where(h => h != null))
                 {
                     host.Socket.Close();
                 }
@@ -370,7 +393,7 @@ namespace UnityEngine.Networking
         private static void Poll()
         {
             long now = Environment.TickCount64;
-            foreach (var host in hosts)
+            foreach (var host in hosts.Where(h => h != null))
             {
                 while (host.Socket.Available > 0)
                 {
@@ -472,7 +495,7 @@ namespace UnityEngine.Networking
             lock (gate)
             {
                 long now = Environment.TickCount64;
-                foreach (var host in hosts)
+                foreach (var host in hosts.Where(h => h != null))
                 {
                     foreach (var peer in host.Peers.Values)
                     {
