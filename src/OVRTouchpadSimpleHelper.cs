@@ -1,7 +1,7 @@
 /*
  * Turns Oculus touchpad gestures and the Escape key into Inspector-bound Unity events. Start
- * registers a static touch handler, Update pumps the touchpad and checks Escape each frame, and
- * the callback routes each gesture type to its event.
+ * registers a static touch handler and OnDestroy removes it, Update pumps the touchpad and checks
+ * Escape each frame, and the callback routes each gesture type to its event.
  */
 using UnityEngine;
 
@@ -35,6 +35,10 @@ public class OVRTouchpadSimpleHelper : MonoBehaviour {
 	void Start () {
         OVRTouchpad.Create();
         OVRTouchpad.TouchHandler += EventCallback;
+    }
+
+    void OnDestroy() {
+        OVRTouchpad.TouchHandler -= EventCallback;
     }
 
     void Update()

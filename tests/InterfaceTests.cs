@@ -179,13 +179,14 @@ namespace Tests
             }
         }
 
-        /// <summary>A key the data lacks, and a stored language it lacks: an error, and empty texts.</summary>
+        /// <summary>A key the data lacks, a stored language it lacks, and a word lacking a translation: an error, and empty texts.</summary>
         [Theory]
-        [InlineData("", "call AboutButton/Caption LocalizedText.Init no_such_key", "Error: Key no_such_key doesn't exist!", "AboutButton/Caption", "")]
-        [InlineData("current_language_key\tgerman", "wait 0.1", "Error: Language german doesn't exist!", "InfoPanel/FirstLine", " : ")]
-        public void LocalizationMissesLogAnErrorAndShowEmpty(string prefs, string command, string error, string text, string shown)
+        [InlineData("", "call AboutButton/Caption LocalizedText.Init no_such_key", "Error: Key no_such_key doesn't exist!", "AboutButton/Caption", "", null)]
+        [InlineData("current_language_key\tgerman", "wait 0.1", "Error: Language german doesn't exist!", "InfoPanel/FirstLine", " : ", null)]
+        [InlineData("", "click russian\nwait 0.1", "Error: Language russian doesn't exist!", "AboutButton/Caption", "", "Об игре")]
+        public void LocalizationMissesLogAnErrorAndShowEmpty(string prefs, string command, string error, string text, string shown, string lacking)
         {
-            using (var scene = new Scene(prefsPath: Scene.PrefsFile(prefs)))
+            using (var scene = new Scene(prefsPath: Scene.PrefsFile(prefs), dataFile: lacking == null ? null : "Localization.xml", lacking: lacking))
             {
                 scene.Run(command);
                 Assert.True(scene.Printed(error));
@@ -312,6 +313,13 @@ namespace Tests
                 Assert.InRange(panel.canvasRenderer.GetAlpha(), 0.01f, 0.99f);
                 scene.Run("wait 1");
                 Assert.Equal(1f, panel.canvasRenderer.GetAlpha());
+            }
+
+            // A palette without an accent shade gives white for it.
+            using (var scene = new Scene(dataFile: "MaterialPalette.xml", lacking: "#64FFDA").Run("wait 0.1"))
+            {
+                Assert.DoesNotContain(scene.Lines, l => l.StartsWith("Exception: "));
+                Assert.Equal(Color.white, Scene.Get<Image>("Cursor/Bar").color);
             }
         }
 

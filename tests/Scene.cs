@@ -18,9 +18,22 @@ namespace Tests
         public readonly string PrefsPath;
         private readonly HostSession host;
 
-        public Scene(string scene = "game", string prefsPath = null, bool editMode = false)
+        private readonly string resources = Resources.Folder;
+
+        /// <summary>With dataFile, the scene reads a copy of the data files in which that one has lost its lines containing lacking.</summary>
+        public Scene(string scene = "game", string prefsPath = null, bool editMode = false, string dataFile = null, string lacking = null)
         {
             PrefsPath = prefsPath ?? Path.GetTempFileName();
+            if (dataFile != null)
+            {
+                Resources.Folder = Directory.CreateTempSubdirectory().FullName;
+                foreach (var file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+                {
+                    var copy = Path.Combine(Resources.Folder, Path.GetRelativePath(resources, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.WriteAllLines(copy, File.ReadAllLines(file).Where(l => Path.GetFileName(file) != dataFile || !l.Contains(lacking)));
+                }
+            }
             host = new HostSession(scene, Lines.Add, true, PrefsPath, editMode);
         }
 
@@ -63,6 +76,11 @@ namespace Tests
         {
             host.Close();
             File.Delete(PrefsPath);
+            if (Resources.Folder != resources)
+            {
+                Directory.Delete(Resources.Folder, true);
+                Resources.Folder = resources;
+            }
         }
     }
 }

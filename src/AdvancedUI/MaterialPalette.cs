@@ -54,10 +54,11 @@ namespace AdvancedUI
 
         public Color GetColor(MaterialPalette.Palete palete, MaterialPalette.ColorType colorType)
         {
-            var p = palettes[palete.Description()];
-            if (p != null)
+            PaletteEntity p;
+            palettes.TryGetValue(palete.Description(), out p);
+            Color color;
+            if (p != null && p.Colors.TryGetValue(colorType.Description(), out color))
             {
-                var color = p.Colors[colorType.Description()];
                 return color;
             }
             else

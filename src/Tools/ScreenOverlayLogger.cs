@@ -13,9 +13,9 @@ namespace Ru.Mirefen.Tools
             {
                 string text = DebugText.text;
 
-                int index = text.IndexOf(System.Environment.NewLine);
+                int index = text.IndexOf('\n');
 
-                text = text.Substring(index + System.Environment.NewLine.Length);
+                text = text.Substring(index + 1);
 
                 DebugText.text = text;
             }

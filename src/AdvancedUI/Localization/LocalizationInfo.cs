@@ -35,7 +35,7 @@ namespace AdvancedUI.Localization
         {
             if (Keys.Contains(key))
             {
-                if (Languages.Contains(language))
+                if (values[key].ContainsKey(language))
                 {
                     result = values[key][language];
                     return true;

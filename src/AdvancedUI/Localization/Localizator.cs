@@ -41,7 +41,9 @@ namespace AdvancedUI.Localization
 
         public bool Get(string key, string lang, out string result)
         {
-            return Info.Get(key, lang, out result);
+            var info = Info;
+            result = string.Empty;
+            return info != null && info.Get(key, lang, out result);
         }
 
         public string SaveGet(string key, string lang)
@@ -79,7 +81,7 @@ namespace AdvancedUI.Localization
 
             LocalizationInfo localizationInfo;
             IsOK = LocalizationParser.Parse(XmlTextAsset.text, out localizationInfo);
-            this.localizationInfo = IsOK ? localizationInfo : null;
+            this.localizationInfo = localizationInfo;
 
             CheckAndSetLanguage(DefaultLanguage);
         }

@@ -66,6 +66,14 @@ namespace AdvancedUI.Localization
         {
         }
 
+        void OnDestroy()
+        {
+            if (localizators != null && localizators.Length > 0)
+            {
+                localizators.ToList().ForEach(x=>x.OnLanguageChange.RemoveListener(OnLanguageChange));
+            }
+        }
+
         void UpdateText(string language)
         {
             if (localizators == null)
