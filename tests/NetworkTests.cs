@@ -28,6 +28,8 @@ namespace Tests
                 Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: active"));
 
                 Until(() => a.Saw("CandidateButton(Clone)/Text: PlayerB") && b.Saw("CandidateButton(Clone)/Text: PlayerA"), a, b);
+                // Each reads the other's broadcast as it was sent, not padded with the rest of its buffer.
+                Assert.False(a.Saw("\0") || b.Saw("\0"));
                 Do((a, "show PlayersNotFound"));
                 Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: inactive"));
 

@@ -96,8 +96,15 @@ namespace Ru.Mirefen.SocketMessagingV2
             var buffer = new byte[BufferSize];
             byte error;
             int receivedSize;
-            // Copies the broadcast's payload on this host into a new buffer of BufferSize bytes.
+            // Copies the broadcast's payload on this host into a new buffer of BufferSize bytes, or
+            // a larger one if it doesn't fit, then keeps only the bytes received.
             NetworkTransport.GetBroadcastConnectionMessage(eventInfo.HostID, buffer, BufferSize, out receivedSize, out error);
+            while (error == (byte)NetworkError.MessageToLong)
+            {
+                buffer = new byte[buffer.Length * 2];
+                NetworkTransport.GetBroadcastConnectionMessage(eventInfo.HostID, buffer, buffer.Length, out receivedSize, out error);
+            }
+            Array.Resize(ref buffer, receivedSize);
 
             string address;
             int port;
