@@ -305,7 +305,7 @@ namespace Tests
         public void GeometryHelpersGiveWhatTheirCommentsDescribe()
         {
             Vector3 hit;
-            Assert.True(Ru.Mirefen.Utility.MathTools.LinePlaneIntersection(out hit, new Vector3(0f, 5f, 0f), Vector3.down, Vector3.up, Vector3.zero));
+            Assert.True(Ru.Mirefen.Utility.MathTools.LinePlaneIntersection(out hit, new Vector3(0f, 5f, 0f), new Vector3(0f, -2f, 0f), Vector3.up, Vector3.zero));
             Assert.Equal(Vector3.zero, hit);
             Assert.False(Ru.Mirefen.AirhockeyVR.MathTools.LinePlaneIntersection(out hit, new Vector3(0f, 5f, 0f), Vector3.right, Vector3.up, Vector3.zero));
             Assert.True(Ru.Mirefen.AirhockeyVR.MathTools.LinePlaneIntersection(out hit, new Vector3(1f, 2f, 0f), Vector3.down, Vector3.up, Vector3.zero));

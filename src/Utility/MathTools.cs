@@ -21,10 +21,10 @@ namespace Ru.Mirefen.Utility
             if (dotDenominator != 0f)
             {
                 var length = dotNumerator / dotDenominator;
-                // Walks the unit direction of lineVec by length. Example: linePoint (0,5,0),
-                // lineVec (0,-1,0) and a plane through the origin with normal up give numerator
-                // -5, denominator -1, length 5 and intersection (0,0,0).
-                var vector = SetVectorLength(lineVec, length);
+                // Walks lineVec length times. Example: linePoint (0,5,0), lineVec (0,-2,0) and a
+                // plane through the origin with normal up give numerator -5, denominator -2,
+                // length 2.5 and intersection (0,0,0).
+                var vector = lineVec * length;
                 intersection = (linePoint + vector);
                 return true;
             }
