@@ -19,7 +19,7 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
             int segmentsCount = CalculateSegmentsCount(time, deltaTime);
             var way = new System.Collections.Generic.List<Vector3>();
 
-            for (int i = 0; i < segmentsCount; i++)
+            for (int i = 0; i <= segmentsCount; i++)
             {
                 float nowTime = deltaTime * i;
                 Vector3 displacement = CalculateDisplacementInTime(startVelocity, nowTime);
@@ -40,7 +40,7 @@ namespace Ru.Mirefen.ProjectileMotionPlugin
                     if (hitting &&
                         raycastHit.distance < Vector3.Distance(nowPosition, beforePosition))
                     {
-                        way[i] = raycastHit.point;
+                        way[i] = beforePosition + (directionRay.direction * raycastHit.distance);
                         Vector3 fullDisplacement = way[i] - startPosition;
                         float foundTime = CalculateTimeOnDisplacement(startVelocity, fullDisplacement,
                                                                       deltaTime * (i - 1), nowTime);
