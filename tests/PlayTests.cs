@@ -271,7 +271,16 @@ namespace Tests
                 Assert.Equal(BallEvent.BotRacket, Events.Last());
                 Assert.True(Velocity.z < -3f);
                 AssertInZone("PlayerTargetZone", Landing());
-                scene.Run("wait 5");
+                // From the hit it goes straight back to its base, never past it.
+                var home = Scene.Get<RacketBotController>("BotRacket").BasePosition;
+                var farthest = 0f;
+                for (var i = 0; i < 60; i++)
+                {
+                    scene.Run("wait 0.0167");
+                    farthest = Math.Max(farthest, Vector3.Distance(racket, Scene.Find("BotRacket").transform.position));
+                }
+                Assert.True(farthest <= Vector3.Distance(racket, home) + 1e-4f, "the racket went past its base by " + (farthest - Vector3.Distance(racket, home)));
+                scene.Run("wait 4");
                 Assert.Equal(1f, energy.value);
             }
         }

@@ -46,10 +46,10 @@ namespace Ru.Mirefen.Utility
             var maxDistantion = Vector3.Distance(targetDestination, oldPos);
             var newPosition = oldPos + TargetSpeed * TargetSpeedMultiplier * deltaTime * dir;
             float deltaDistance;
-            // A step that ends farther from the target than it began has overshot. Example: 0.1
+            // A step that ends beyond the target along the direction has overshot. Example: 0.1
             // away with a 0.3 step lands 0.2 past, so the object snaps to the target, reports 0.1
             // and stops.
-            if (Vector3.Distance(targetDestination, newPosition) > maxDistantion)
+            if (Vector3.Dot(targetDestination - newPosition, dir) < 0f)
             {
                 deltaDistance = Vector3.Distance(oldPos, targetDestination);
                 targetTransform.position = targetDestination;
