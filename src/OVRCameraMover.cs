@@ -11,22 +11,22 @@ public class OVRCameraMover : MonoBehaviour
 
     public void OnUp()
     {
-        transform.Translate(transform.up * MoveSpeed);
+        transform.position += transform.up * MoveSpeed;
     }
 
     public void OnDown()
     {
-        transform.Translate(-transform.up * MoveSpeed);
+        transform.position -= transform.up * MoveSpeed;
     }
 
     public void OnLeft()
     {
-        transform.Translate(-gazeTransform.forward * MoveSpeed);
+        transform.position -= gazeTransform.forward * MoveSpeed;
     }
 
     public void OnRight()
     {
-        transform.Translate(gazeTransform.forward * MoveSpeed);
+        transform.position += gazeTransform.forward * MoveSpeed;
     }
 
     void Start()

@@ -159,6 +159,10 @@ namespace Tests
                     Near(new Vector3(0.01f, 0.01f, 0.02f), rig.position);
                     scene.Run("key R\nswipe up\nswipe right");
                     Near(new Vector3(0f, 0.1f, 0.1f), rig.position);
+                    // Turned, the rig still moves the way the gaze looks.
+                    rig.rotation = Quaternion.Euler(0f, 90f, 0f);
+                    scene.Run("key R\nswipe right");
+                    Near(new Vector3(0.1f, 0f, 0f), rig.position);
                     scene.Run("key F");
                     Assert.Equal(90f, camera.fieldOfView);
                     scene.Run("key F\nkey Space");
