@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class SpruceArray : MonoBehaviour
 {
-    public float RotationSpeed = 10;
+    public float RotationSpeed = 0.02f;
     public Vector2 AngleRange = new Vector2( -10, 10);
     public Vector2 WindDirection = new Vector2( 0, 1 );
 

@@ -8,7 +8,14 @@ namespace Ru.Mirefen.VRPlatformSwitcher
         
         public static VRCameraSwitcher Instance
         {
-            get { return instance ?? (instance = FindObjectOfType<VRCameraSwitcher>()); }
+            get
+            {
+                if (instance == null)
+                {
+                    instance = FindObjectOfType<VRCameraSwitcher>();
+                }
+                return instance;
+            }
         }
     }
 }
