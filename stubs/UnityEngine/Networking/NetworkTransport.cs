@@ -346,7 +346,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        /// <summary>Closes every host without telling the peers (they time out); ids start again at 0.</summary>
         /// <summary>Closes the host's socket with its connections; its id is not given out again.</summary>
         public static bool RemoveHost(int hostId)
         {
@@ -370,6 +369,7 @@ namespace UnityEngine.Networking
             }
         }
 
+        /// <summary>Closes every host without telling the peers (they time out); ids start again at 0.</summary>
         public static void Shutdown()
         {
             lock (gate)
