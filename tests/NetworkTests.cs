@@ -28,6 +28,8 @@ namespace Tests
                 Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: active"));
 
                 Until(() => a.Saw("CandidateButton(Clone)/Text: PlayerB") && b.Saw("CandidateButton(Clone)/Text: PlayerA"), a, b);
+                // Each reads the other's broadcast as it was sent, not padded with the rest of its buffer.
+                Assert.False(a.Saw("\0") || b.Saw("\0"));
                 Do((a, "show PlayersNotFound"));
                 Assert.True(a.Saw("show Canvas/SearchPlayersDialog/PlayersNotFound: inactive"));
 
@@ -128,6 +130,11 @@ namespace Tests
                 Assert.True(scene.Printed("show Canvas/RandomGameDialog: inactive"));
                 Assert.True(scene.Printed("show Canvas/MenuButtons/FindPlayersButton: active"));
                 Assert.False(scene.Printed("Network Game Start"));
+
+                // Destroyed (as when the scene unloads), the LAN client frees its port for the next one.
+                UnityEngine.Object.Destroy(Scene.Find("LAN"));
+                scene.Run("wait 0.05");
+                new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(UnityEngine.Networking.NetworkTransport.LocalAddress), 7777)).Dispose();
             }
         }
 

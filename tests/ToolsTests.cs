@@ -159,6 +159,10 @@ namespace Tests
                     Near(new Vector3(0.01f, 0.01f, 0.02f), rig.position);
                     scene.Run("key R\nswipe up\nswipe right");
                     Near(new Vector3(0f, 0.1f, 0.1f), rig.position);
+                    // Turned, the rig still moves the way the gaze looks.
+                    rig.rotation = Quaternion.Euler(0f, 90f, 0f);
+                    scene.Run("key R\nswipe right");
+                    Near(new Vector3(0.1f, 0f, 0f), rig.position);
                     scene.Run("key F");
                     Assert.Equal(90f, camera.fieldOfView);
                     scene.Run("key F\nkey Space");
@@ -305,7 +309,7 @@ namespace Tests
         public void GeometryHelpersGiveWhatTheirCommentsDescribe()
         {
             Vector3 hit;
-            Assert.True(Ru.Mirefen.Utility.MathTools.LinePlaneIntersection(out hit, new Vector3(0f, 5f, 0f), Vector3.down, Vector3.up, Vector3.zero));
+            Assert.True(Ru.Mirefen.Utility.MathTools.LinePlaneIntersection(out hit, new Vector3(0f, 5f, 0f), new Vector3(0f, -2f, 0f), Vector3.up, Vector3.zero));
             Assert.Equal(Vector3.zero, hit);
             Assert.False(Ru.Mirefen.AirhockeyVR.MathTools.LinePlaneIntersection(out hit, new Vector3(0f, 5f, 0f), Vector3.right, Vector3.up, Vector3.zero));
             Assert.True(Ru.Mirefen.AirhockeyVR.MathTools.LinePlaneIntersection(out hit, new Vector3(1f, 2f, 0f), Vector3.down, Vector3.up, Vector3.zero));
