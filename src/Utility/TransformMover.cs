@@ -43,7 +43,6 @@ namespace Ru.Mirefen.Utility
         private void ApplyPosition(float deltaTime)
         {
             var oldPos = targetTransform.position;
-            var maxDistantion = Vector3.Distance(targetDestination, oldPos);
             var newPosition = oldPos + TargetSpeed * TargetSpeedMultiplier * deltaTime * dir;
             float deltaDistance;
             // A step that ends beyond the target along the direction has overshot. Example: 0.1
