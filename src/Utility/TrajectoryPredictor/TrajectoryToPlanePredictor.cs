@@ -25,8 +25,8 @@ namespace Ru.Mirefen.Utility.TrajectoryPredictor
         {
             var plane = new Plane(planeNormal, planePosition);
             var functor = new PlaneRaycastFunctor() {Plane = plane};
-            var accumulateString = new SegmentAccumulator(currentVelocity, currentPosition, deltaTime, functor);
-            predictResult = accumulateString.Compute();
+            var segmentAccumulator = new SegmentAccumulator(currentVelocity, currentPosition, deltaTime, functor);
+            predictResult = segmentAccumulator.Compute();
             // True whenever any segment exists, even when the plane was not reached within the
             // step limit; in that case Position is just the end of the last step.
             return (predictResult != null);
