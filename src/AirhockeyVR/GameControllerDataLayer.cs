@@ -53,12 +53,12 @@ namespace Ru.Mirefen.AirhockeyVR
 
         protected PlayerData DataByPlayer(PlayerType playerType)
         {
-            return firstPlayerData.Player == playerType ? firstPlayerData as PlayerData : secondPlayerData;
+            return firstPlayerData.Player == playerType ? firstPlayerData : secondPlayerData;
         }
 
         protected PlayerData OppositePlayerData(PlayerData data)
         {
-            return data == firstPlayerData ? secondPlayerData : firstPlayerData as PlayerData;
+            return data == firstPlayerData ? secondPlayerData : firstPlayerData;
         }
 
         protected bool CheckIfHasWinner(out SinglePlayerData winner, out SinglePlayerData loser )
