@@ -66,10 +66,10 @@ namespace Ru.Mirefen.AirhockeyVR
 
             floatTweener = ThirtyFPSFloatTweener.CreateTweener();
 
-            floatTweener.OnTick += Call;
+            floatTweener.OnTick += OnTick;
         }
 
-        private void Call(float amount)
+        private void OnTick(float amount)
         {
             Bar.fillAmount = amount;
 
