@@ -132,7 +132,7 @@ namespace Ru.Mirefen.AirhockeyVR.Networking
 
         public Action<NetworkGameState, Connection> OnReceiveNetworkGameState = (state, connection) => { };
         public Action<Vector3, Connection> OnReceivePlayerPosition = (vector3, connection) => { };
-        public Action<Vector3, Connection> OnReceiveWasherPosition = (vector2, connection) => { };
+        public Action<Vector3, Connection> OnReceiveWasherPosition = (vector3, connection) => { };
         public Action<Vector3, Vector3, Connection> OnReceiveWasherPositionAndVelocity = (position, velocity, connection) => { };
     }
 }
