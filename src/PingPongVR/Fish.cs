@@ -41,9 +41,9 @@ namespace Ru.Mirefen.PingPongVR
     private void OnDrawGizmos()
     {
       BoundsTool.DebugBounds( Zone, Color.red );
-      foreach ( var v3 in WayPoints )
+      foreach ( var wayPoint in WayPoints )
       {
-        Gizmos.DrawCube( v3, Vector3.one * 0.3f );
+        Gizmos.DrawCube( wayPoint, Vector3.one * 0.3f );
       }
     }
   }

@@ -45,8 +45,8 @@ namespace Ru.Mirefen.PingPongVR.Environment {
             if (!enabled) {
                 return;
             }
-            Vector3 directionToHome = destination - targetTransform.position;
-            targetTransform.position += directionToHome.normalized * deltaTime * Speed;
+            Vector3 directionToDestination = destination - targetTransform.position;
+            targetTransform.position += directionToDestination.normalized * deltaTime * Speed;
 
             // Unscaled time keeps the retarget interval independent of the time scale, and coming
             // within 0.1 units counts as arriving.

@@ -7,13 +7,13 @@ namespace Ru.Mirefen.PingPongVR.Racket {
         void Update()
         {
 			if ( transform.position.x < pingPongBallTransform.position.x ) {
-				var v0 = this.transform.rotation.eulerAngles;
-				v0.z = 0f;
-				transform.rotation = Quaternion.Euler( v0 );
+				var eulerAngles = this.transform.rotation.eulerAngles;
+				eulerAngles.z = 0f;
+				transform.rotation = Quaternion.Euler( eulerAngles );
 			} else {
-				var v1 = this.transform.rotation.eulerAngles;
-				v1.z = (transform.position.x - pingPongBallTransform.position.x) * 180f;
-				transform.rotation = Quaternion.Euler( v1 );
+				var eulerAngles = this.transform.rotation.eulerAngles;
+				eulerAngles.z = (transform.position.x - pingPongBallTransform.position.x) * 180f;
+				transform.rotation = Quaternion.Euler( eulerAngles );
 			}
         }
 

@@ -26,9 +26,9 @@ namespace Ru.Mirefen.PingPongVR.Racket
             HandleCollision(other.gameObject);
         }
 
-        private void HandleCollision(GameObject collision)
+        private void HandleCollision(GameObject hitObject)
         {
-            if (collision.name == ball.name)
+            if (hitObject.name == ball.name)
             {
                 var startPoint = ball.Position;
                 Debug.Log(startPoint);
@@ -39,9 +39,9 @@ namespace Ru.Mirefen.PingPongVR.Racket
 
         private Vector3 GetTargetPosition()
         {
-            var hitResult = -transform.position.x * 1.0f;
-            hitResult = Mathf.Clamp(hitResult, -1f, 1f);
-            TargetZone.ApplyRandomPositionWithSideOffset(hitResult, Mathf.Clamp(1.01f - Mathf.Abs(hitResult), 0.0f, 1.0f));
+            var horizontalOffset = -transform.position.x * 1.0f;
+            horizontalOffset = Mathf.Clamp(horizontalOffset, -1f, 1f);
+            TargetZone.ApplyRandomPositionWithSideOffset(horizontalOffset, Mathf.Clamp(1.01f - Mathf.Abs(horizontalOffset), 0.0f, 1.0f));
             return TargetZone.TargetPosition;
         }
     }

@@ -60,9 +60,9 @@ namespace Ru.Mirefen.PingPongVR.Racket
                 projected.y += sub * 2.0f;
             }
 
-            Vector3 upWords = projected - racketPosition;
+            Vector3 upwards = projected - racketPosition;
 
-            targetRotation = Quaternion.LookRotation(fwd, Quaternion.Euler(0, 0, 90) * upWords);
+            targetRotation = Quaternion.LookRotation(fwd, Quaternion.Euler(0, 0, 90) * upwards);
             targetTransform.rotation = Quaternion.Lerp(targetTransform.rotation, targetRotation, SmoothSpeed * Time.unscaledDeltaTime);
         }
     }

@@ -12,10 +12,10 @@ namespace Ru.Mirefen.PingPongVR.Ball.History
             var count = last.Count;
             if (count >= 2)
             {
-                var s = ArgsToString(last.ToArray());
-                if (collisionMatrix.ContainsKey(s))
+                var key = ArgsToString(last.ToArray());
+                if (collisionMatrix.ContainsKey(key))
                 {
-                    var processResult = collisionMatrix[s];
+                    var processResult = collisionMatrix[key];
                     return processResult.SetArgs(last.ToArray());
                 }
             }

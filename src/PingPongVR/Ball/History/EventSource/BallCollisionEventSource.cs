@@ -44,8 +44,8 @@ namespace Ru.Mirefen.PingPongVR.Ball.History.EventSource
       // "(Clone)" suffix, raises no event.
       if ( bounceObjectNames.Contains( name ) )
       {
-        var ev = Ru.Mirefen.AirhockeyVR.Tools.ParseEnum<BallEvent>( name );
-        queue.ProvokeEvent( ev );
+        var ballEvent = Ru.Mirefen.AirhockeyVR.Tools.ParseEnum<BallEvent>( name );
+        queue.ProvokeEvent( ballEvent );
 
       }
       else
