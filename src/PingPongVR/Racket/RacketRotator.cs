@@ -24,7 +24,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
 
         private void Update()
         {
-            Do();
+            RotateTowardBall();
         }
 
         private void SwitchOn()
@@ -42,7 +42,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
             SwitchOff(PlayerType.Player1);
         }
 
-        private void Do()
+        private void RotateTowardBall()
         {
             if (!Activate)
             {
