@@ -99,11 +99,11 @@ namespace Ru.Mirefen.PingPongVR
             if (Settings.IsMultiPlayer) { return; }
             for (int i = 0; i < predictArray.Length; ++i) {
                 PredictResult predict = predictArray[i];
-                var firstCollisionRaycaster = (PingPongQuadRaycaster)predict.Collisions[0];
+                var firstCollisionRaycaster = predict.Collisions[0];
 
                 if (firstCollisionRaycaster.IsBotWall() && i > 0) {
                     PredictResult prevPredict = predictArray[i-1];
-                    var prevCollisionRaycaster = (PingPongQuadRaycaster)prevPredict.Collisions[0];
+                    var prevCollisionRaycaster = prevPredict.Collisions[0];
                     if (prevCollisionRaycaster.IsBotHalf()) {
                         float distance = Vector3.Distance(transform.position, predict.EndPosition);
                         Debug.Log(distance);
