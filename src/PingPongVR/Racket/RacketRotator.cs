@@ -56,8 +56,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
             Vector3 racketPosition = targetTransform.position;
             if (projected.y < racketPosition.y)
             {
-                var sub = racketPosition.y - projected.y;
-                projected.y += sub * 2.0f;
+                projected.y += (racketPosition.y - projected.y) * 2.0f;
             }
 
             Vector3 upwards = projected - racketPosition;
