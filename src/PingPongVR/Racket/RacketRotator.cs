@@ -24,7 +24,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
 
         private void Update()
         {
-            Do();
+            RotateTowardBall();
         }
 
         private void SwitchOn()
@@ -42,7 +42,7 @@ namespace Ru.Mirefen.PingPongVR.Racket
             SwitchOff(PlayerType.Player1);
         }
 
-        private void Do()
+        private void RotateTowardBall()
         {
             if (!Activate)
             {
@@ -56,13 +56,12 @@ namespace Ru.Mirefen.PingPongVR.Racket
             Vector3 racketPosition = targetTransform.position;
             if (projected.y < racketPosition.y)
             {
-                var sub = racketPosition.y - projected.y;
-                projected.y += sub * 2.0f;
+                projected.y += (racketPosition.y - projected.y) * 2.0f;
             }
 
-            Vector3 upWords = projected - racketPosition;
+            Vector3 upwards = projected - racketPosition;
 
-            targetRotation = Quaternion.LookRotation(fwd, Quaternion.Euler(0, 0, 90) * upWords);
+            targetRotation = Quaternion.LookRotation(fwd, Quaternion.Euler(0, 0, 90) * upwards);
             targetTransform.rotation = Quaternion.Lerp(targetTransform.rotation, targetRotation, SmoothSpeed * Time.unscaledDeltaTime);
         }
     }
