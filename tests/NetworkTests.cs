@@ -239,6 +239,18 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void TheReceivedBallIsMirroredThroughTheTableCentreItsVelocityAsADirection()
+        {
+            using (new Scene().Run("wait 0.2"))
+            {
+                Scene.Find("TableOrigin").transform.position = new Vector3(1f, 0.76f, 2f);
+                Ru.Mirefen.AirhockeyVR.Networking.NetworkMotionController.Instance.OnReceiveWasherPositionAndVelocity(new Vector3(0.5f, 1f, 1f), new Vector3(1f, 2f, 3f));
+                Scene.Near(new Vector3(1.5f, 1f, 3f), Scene.Find("Ball").transform.position);
+                Scene.Near(new Vector3(-1f, 2f, -3f), Scene.Get<Rigidbody>("Ball").velocity);
+            }
+        }
+
         /// <summary>B misses A's return (A's ball bounces on B's half, B's racket sends it out) and A misses B's.</summary>
         private const string BotMisses = "hit BotHalfRaycaster\nhit BotRacket\nhit EnvironmentCollider\n";
         private const string PlayerMisses = "hit PlayerHalfRaycaster\nhit PlayerRacket\nhit EnvironmentCollider\n";

@@ -34,7 +34,7 @@ namespace Ru.Mirefen.PingPongVR.Ball
         protected override void OnReceiveWasherPositionAndVelocity(Vector3 position, Vector3 velocity)
         {
             ball.Position = Table.Table.ReflectPoint(position);
-            ball.SetVelocity(Table.Table.ReflectPoint(velocity));
+            ball.SetVelocity(Table.Table.ReflectVelocity(velocity));
         }
     }
 }
