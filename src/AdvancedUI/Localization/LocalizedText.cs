@@ -28,10 +28,7 @@ namespace AdvancedUI.Localization
                 return;
             }
             
-            if (localizators != null && localizators.Length > 0)
-            {
-                localizators.ToList().ForEach(x=>x.OnLanguageChange.RemoveListener(OnLanguageChange));
-            }
+            RemoveLanguageListeners();
 
             localizators = FindObjectsOfType<Localizator>();
             if (localizators != null && localizators.Length > 0)
@@ -67,6 +64,11 @@ namespace AdvancedUI.Localization
         }
 
         void OnDestroy()
+        {
+            RemoveLanguageListeners();
+        }
+
+        void RemoveLanguageListeners()
         {
             if (localizators != null && localizators.Length > 0)
             {
