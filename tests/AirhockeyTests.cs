@@ -182,9 +182,7 @@ namespace Tests
                 Assert.Equal(new[] { "position (0.5, -1.0)", "washer (0.5, 1.5)", "washer (0.1, 0.2) (3.0, 4.0)", "command 2" }, received);
 
                 // Destroyed (as when the scene unloads), the client frees its port for the next one.
-                Object.Destroy(Scene.Find("SocketServer"));
-                scene.Run("wait 0.05");
-                new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(UnityEngine.Networking.NetworkTransport.LocalAddress), 7777)).Dispose();
+                scene.DestroyAndBindItsPort("SocketServer", 7777);
             }
         }
 

@@ -132,9 +132,7 @@ namespace Tests
                 Assert.False(scene.Printed("Network Game Start"));
 
                 // Destroyed (as when the scene unloads), the LAN client frees its port for the next one.
-                UnityEngine.Object.Destroy(Scene.Find("LAN"));
-                scene.Run("wait 0.05");
-                new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(UnityEngine.Networking.NetworkTransport.LocalAddress), 7777)).Dispose();
+                scene.DestroyAndBindItsPort("LAN", 7777);
             }
         }
 

@@ -67,6 +67,14 @@ namespace Tests
             Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
         }
 
+        /// <summary>Destroys the object, as when the scene unloads, then binds the port it held: the bind throws while the port is still taken.</summary>
+        public void DestroyAndBindItsPort(string name, int port)
+        {
+            UnityEngine.Object.Destroy(Find(name));
+            Run("wait 0.05");
+            new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(UnityEngine.Networking.NetworkTransport.LocalAddress), port)).Dispose();
+        }
+
         public bool Printed(string line)
         {
             return Lines.Any(l => l.Contains(line));
