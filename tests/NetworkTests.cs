@@ -249,6 +249,22 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void TheOpponentsServeBeforeTheGuestsGameStartLeavesGameTimeAtTheMultiplayerScale()
+        {
+            using (var scene = new Scene(prefsPath: Scene.PrefsFile(HostProcess.LanPrefs)).Run("wait 0.5"))
+            {
+                var client = Scene.Get<Ru.Mirefen.AirhockeyVR.Networking.StormHockeyClientBehaviour>("LAN").Client;
+                Ru.Mirefen.AirhockeyVR.Networking.GameController.NetworkGameControllerBehaviour.Instance.StartAsGuest(new Ru.Mirefen.AirhockeyVR.Networking.StormHockeyConnection { Client = client });
+                Assert.Equal(0.8f, Time.timeScale, 4);
+                // The owner's serve starts while the guest's countdown still runs.
+                Ru.Mirefen.PingPongVR.Network.NetworkGamePlayMessageDispatcher.Instance.OnOpponentStartServe();
+                scene.Run("wait 4");
+                Assert.True(scene.Printed("text Canvas/Messages: 0"));
+                Assert.Equal(0.8f, Time.timeScale, 4);
+            }
+        }
+
         /// <summary>B misses A's return (A's ball bounces on B's half, B's racket sends it out) and A misses B's.</summary>
         private const string BotMisses = "hit BotHalfRaycaster\nhit BotRacket\nhit EnvironmentCollider\n";
         private const string PlayerMisses = "hit PlayerHalfRaycaster\nhit PlayerRacket\nhit EnvironmentCollider\n";

@@ -2,8 +2,9 @@
  * Speeds up game time in steps while a rally continues and drops it back when a return fails. On
  * game start it records the current time scale as the base and starts a loop that raises the scale
  * by Percentage every PeriodInSecond real seconds. Missed returns, a serve request and an opponent
- * starting a serve reset the scale to that base without stopping the loop. Finishing or
- * interrupting the game stops the loop and sets the scale to 1.
+ * starting a serve reset the scale to that base without stopping the loop; outside a running game
+ * they leave the scale alone. Finishing or interrupting the game stops the loop and sets the scale
+ * to 1.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ namespace Ru.Mirefen.PingPongVR
     [Range( 0, 1 )]
     public float Percentage = 0.01f;
     private float baseTimeScale;
+    private bool isGameRunning;
 
     private NetworkGamePlayMessageDispatcher messageDispatcher;
 
@@ -54,17 +56,22 @@ namespace Ru.Mirefen.PingPongVR
     /// </summary>
     private void OnReturnFail()
     {
-      TimeScaleTool.TimeScale = baseTimeScale;
+      if ( isGameRunning )
+      {
+        TimeScaleTool.TimeScale = baseTimeScale;
+      }
     }
 
     private void OnGameInterrupt()
     {
+      isGameRunning = false;
       StopAllCoroutines();
       TimeScaleTool.TimeScale = 1;
     }
 
     private void OnGameFinish( PlayerType arg0 )
     {
+      isGameRunning = false;
       StopAllCoroutines();
       TimeScaleTool.TimeScale = 1;
     }
@@ -73,6 +80,7 @@ namespace Ru.Mirefen.PingPongVR
     {
       // Taken before the loop starts, so the base contains no speed-up.
       baseTimeScale = TimeScaleTool.TimeScale;
+      isGameRunning = true;
       StartCoroutine( ApplyTimeScaleRoutine() );
     }
 
